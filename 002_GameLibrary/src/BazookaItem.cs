@@ -1,0 +1,97 @@
+#region Using Statements
+using System;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Media;
+using BraveTo.SunBurn.Framework.Core;
+using BraveTo.SunBurn.Framework.Cameras;
+using BraveTo.SunBurn.Engine.Core;
+using BraveTo.SunBurn.Framework.Primitives;
+using BraveTo.SunBurn.Framework.Models;
+using Input = Microsoft.Xna.Framework.Input;
+using BraveTo.SunBurn.Framework.Graphics.Sprites;
+using BraveTo.SunBurn.Engine.Lights;
+using BraveTo.SunBurn.Framework.Content;
+using BraveTo.SunBurn.Framework.Tween;
+using Enchilada.Particles;
+using Wire;
+using GameLibrary.Axe;
+#endregion
+
+namespace GameLibrary
+{
+    /// <summary>
+    /// Bazooka renderer on the right hand; the flash shows at launch.
+    /// </summary>
+    class BazookaItem : ItemRenderer
+    {
+        public static Random rnd = new Random();
+        private Tween muzzelFlashTween = new Tween(255f, 0f, 0.1f);
+        private SpriteBatch spriteBatch = new SpriteBatch();
+        private Color muzzelFlashColor = new Color(255, 255, 255, 255);
+        private Vector2 scale = new Vector2();
+
+        public BazookaItem(Model model)
+        {
+            this.model = model;
+            Scale = 0.0035f;
+            Offset = new Vector3(-0.04f, 0.1499f, 0.13f);
+            DefaultRotation = new Vector3(1.3000f, -0.3890f, -1.269f);
+            BoneBinding = AvatarBone.HandRight;
+            // Marked complete at start so no flash shows before the first shot.
+            muzzelFlashTween.MakeComplete();
+        }
+
+        public override void Draw(GameTime gameTime, CompositeLighting lighting, Player player, Matrix view, Matrix projection)
+        {
+            // WorldBoneSpace must be refreshed here, before DrawAfterRendering, because the flash
+            // is placed from it.
+            XnaMathUtil.toSunburnMatrix(player.bonesWorldSpace[(int)BoneBinding], ref WorldBoneSpace);
+            base.Draw(gameTime, lighting, player, view, projection);
+        }
+
+        public override void AttackEvent()
+        {
+            // Restarting the tween is what triggers the flash; each shot restarts the fade from
+            // full.
+            muzzelFlashTween.Reset();
+        }
+
+        public override void DrawAfterRendering(GameTime gameTime, Matrix view, Matrix projection, Player player)
+        {
+            if (!muzzelFlashTween.IsComplete())
+            {
+                // The muzzle sits 0.6 along X and 0.1 along Z from the grip offset.
+                Matrix offSetMatrix = Matrix.CreateTranslation(Offset.X - 0.6f, Offset.Y, Offset.Z + 0.1f);
+                // The tween advances only while the flash is drawn, so the fade measures time
+                // spent visible.
+                muzzelFlashTween.Update( gameTime );
+                muzzelFlashColor.A = (byte) muzzelFlashTween.Value;
+
+                Matrix playerWorldMatrix = offSetMatrix * WorldBoneSpace;
+
+                // Only the bone translation is used, with a 0.003 scale, a Pi flip and the
+                // player's yaw.
+                Matrix worldMatrix =
+                     Matrix.CreateScale(0.003f)
+                        * Matrix.CreateRotationX(MathHelper.Pi)
+                        * Matrix.CreateRotationY(player.Yaw)
+                        * Matrix.CreateTranslation(playerWorldMatrix.Translation);
+
+
+                // DepthRead lets nearer geometry hide the flash without the flash writing depth.
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, null, DepthStencilState.DepthRead, RasterizerState.CullNone);
+
+                // A random angle in [0, Pi) each frame varies the flash shape.
+                float rotation = (float)(rnd.NextDouble() * Math.PI);
+                spriteBatch.Draw(AssetLibrary.MuzzelFlash, Vector2.Zero, Vector2.One, rotation, Vector2.Zero, Color.White, 1.0f, true);
+             
+                spriteBatch.End(worldMatrix * view * projection);
+            }
+        }
+    }
+}

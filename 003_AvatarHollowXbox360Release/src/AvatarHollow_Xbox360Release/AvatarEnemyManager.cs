@@ -1,0 +1,70 @@
+using System;
+using System.Collections.Generic;
+using GameLibrary;
+using Microsoft.Xna.Framework;
+using BraveTo.SunBurn.Engine.Collision;
+using BraveTo.SunBurn.Engine.Core;
+using BraveTo.SunBurn.Engine.Rendering;
+using BraveTo.SunBurn.Framework.Primitives;
+using Vector3 = BraveTo.SunBurn.Framework.Primitives.Vector3;
+
+namespace AvatarHollow_Xbox360Release
+{
+	public class AvatarEnemyManager : EnemyManager
+	{
+		private static Random rnd = new Random();
+		public RayCollisionPoint firstYHit = new RayCollisionPoint();
+
+		public static Vector3 gravityRay = new Vector3(0, 8, 0);
+
+
+		public override void GeneratePacks()
+		{
+			// Reseeding from the shared seed makes the same seed reproduce the same pack layout.
+			rnd = new Random(BaseGameProgram.RandomSeed);
+			SceneInterface scene = BaseGameProgram.Instance.SceneInterface;
+			enemyPackAreas.Clear();
+
+			List<SceneEntity> packAreas = new List<SceneEntity>();
+			scene.ObjectManager.Find(packAreas, ObjectFilter.All);
+
+			for (int i = 0; i < packAreas.Count; i++) {
+				EnemyPackAreaComponent packArea = packAreas[i].Components.GetComponent<EnemyPackAreaComponent>(false);
+
+				if (packArea != null) {
+					// Clearing first stops a regenerated area from keeping its previous nomads.
+					packArea.enemies.Clear();
+					enemyPackAreas.Add(packArea);
+					generateEnemies(packArea);
+				}
+			}
+		}
+
+		public override void generateEnemies(EnemyPackAreaComponent enemyPackArea)
+		{
+			Player P = BaseGameProgram.Instance.player;
+
+			// Random.Next excludes the upper bound, so a pack gets minMonstersPerPack up to
+			// maxMonstersPerPack - 1 nomads; equal bounds always give the minimum.
+			int numNomads = rnd.Next(minMonstersPerPack, maxMonstersPerPack);
+			for (int j = 0; j < numNomads; j++) {
+				Nomad nomad = new Nomad(enemyPackArea);
+				nomad.isActive = true;
+				int minXRange = (int)(enemyPackArea.CenterPosition.X + EnemyPackAreaComponent.min.X);
+				int maxXRange = (int)(enemyPackArea.CenterPosition.X + EnemyPackAreaComponent.max.X);
+				int minZRange = (int)(enemyPackArea.CenterPosition.Z + EnemyPackAreaComponent.min.Z);
+				int maxZRange = (int)(enemyPackArea.CenterPosition.Z + EnemyPackAreaComponent.max.Z);
+
+				// Bounds are truncated to whole units and the max is exclusive, e.g. X range
+				// 10..15 yields 10 to 14.
+				nomad.Position = new Vector3(rnd.Next(minXRange, maxXRange), 0, rnd.Next(minZRange, maxZRange));
+				// The ray runs from Y = 0 down to Y = -8, so only ground lying in that band sets
+				// the height.
+				BaseGameProgram.Instance.SceneInterface.CollisionManager.RayCast(nomad.Position, nomad.Position - gravityRay, ref firstYHit);
+
+				nomad.Position.Y = firstYHit.ContactPoint.Y;
+				enemyPackArea.enemies.Add(nomad);
+			}
+		}
+	}
+}
