@@ -2,11 +2,7 @@ using System.Collections.Generic;
 
 using BraveTo.SunBurn.Engine.Core;
 using BraveTo.SunBurn.Engine.Rendering;
-using BraveTo.SunBurn.Engine.Entities;
 using BraveTo.SunBurn.Engine.Components;
-using BraveTo.SunBurn.Engine.Physics;
-using BraveTo.SunBurn.Framework.Physics;
-using BraveTo.SunBurn.Framework.Input.Devices;
 using BraveTo.SunBurn.Framework.Core;
 using BraveTo.SunBurn.Framework.Primitives;
 

@@ -1,6 +1,6 @@
 using System;
 using BraveTo.SunBurn.Framework.Content;
-using BraveTo.SunBurn.Framework.Core.Platform;
+using BraveTo.SunBurn.Framework.Core;
 using BraveTo.SunBurn.Framework.Graphics;
 using BraveTo.SunBurn.Framework.Graphics.Effects;
 using BraveTo.SunBurn.Framework.Graphics.Textures;

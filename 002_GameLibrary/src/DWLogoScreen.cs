@@ -1,8 +1,6 @@
 using BraveTo.SunBurn.Framework.Content;
 using BraveTo.SunBurn.Framework.Core;
-using BraveTo.SunBurn.Framework.Core.Platform;
 using BraveTo.SunBurn.Framework.Graphics;
-using BraveTo.SunBurn.Framework.Graphics.Materials;
 using BraveTo.SunBurn.Framework.Graphics.Sprites;
 using BraveTo.SunBurn.Framework.Graphics.Textures;
 using BraveTo.SunBurn.Framework.Primitives;

@@ -1,18 +1,13 @@
 using BraveTo.SunBurn.Engine.Rendering;
 using BraveTo.SunBurn.Framework.Core;
 using BraveTo.SunBurn.Framework.Primitives;
-using BraveTo.SunBurn.Engine.Entities;
 using BraveTo.SunBurn.Engine.Core;
 using BraveTo.SunBurn.Engine.Components;
-using BraveTo.SunBurn.Engine.Physics;
-using BraveTo.SunBurn.Engine.Animation;
-using PrimitivesExtension = GameLibrary.Axe.PrimitivesExtension;
 
 using Microsoft.Xna.Framework.Graphics;
 using BraveTo.SunBurn.Framework.Graphics.Effects;
 
 using BoundingBox = BraveTo.SunBurn.Framework.Primitives.BoundingBox;
-using Plane = BraveTo.SunBurn.Framework.Primitives.Plane;
 
 #region using Brivenor.Axe
 using GameLibrary.Axe;
@@ -35,6 +30,7 @@ namespace GameLibrary
 		RunningGeneric,
 		AnyDown,
 		AnyUp,
+		Jump,
 	}
 
 	/// <summary>

@@ -3,10 +3,8 @@ using BraveTo.SunBurn.Framework.Core;
 using BraveTo.SunBurn.Engine.Components;
 using BraveTo.SunBurn.Framework.Primitives;
 using BraveTo.SunBurn.Engine.Core;
-using PrimitivesExtension = GameLibrary.Axe.PrimitivesExtension;
 
 #region using Enchilada
-using GameLibrary.Particles;
 #endregion
 
 #region using Brivenor.Axe

@@ -1,24 +1,14 @@
 #region Using Statements
 using System.Collections.Generic;
-using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Audio;
-using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
-using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Media;
 using BraveTo.SunBurn.Framework.Core;
-using BraveTo.SunBurn.Framework.Cameras;
 using BraveTo.SunBurn.Engine.Core;
 using BraveTo.SunBurn.Framework.Primitives;
 using BraveTo.SunBurn.Framework.Models;
-using Input = Microsoft.Xna.Framework.Input;
 using BraveTo.SunBurn.Framework.Graphics.Sprites;
 using BraveTo.SunBurn.Engine.Lights;
 using BraveTo.SunBurn.Framework.Content;
-using BraveTo.SunBurn.Framework.Tween;
 using Enchilada.Particles;
-using Wire;
 using GameLibrary.Axe;
 #endregion
 
@@ -54,11 +44,11 @@ namespace GameLibrary
                 grenadeRenderer = new GrenadeItem(c.Load<Model>("Weapons/Grenade/Grenade"));
             }
 
-            itemMap.Add((int)Item.Pistol, pistolItem);
-            itemMap.Add((int)Item.UZI   , uziItem   );
-            itemMap.Add((int)Item.Rifle , rifleItem );
-            itemMap.Add((int)Item.Bazooka, bazookaItem);
-            itemMap.Add((int)Item.Grenade, grenadeRenderer);
+            itemMap.Add((int)ItemTypes.Pistol, pistolItem);
+            itemMap.Add((int)ItemTypes.Uzi   , uziItem   );
+            itemMap.Add((int)ItemTypes.Rifle , rifleItem );
+            itemMap.Add((int)ItemTypes.Bazooka, bazookaItem);
+            itemMap.Add((int)ItemTypes.Grenade, grenadeRenderer);
         }
         
 

@@ -4,7 +4,6 @@ using BraveTo.SunBurn.Framework.Content;
 using BraveTo.SunBurn.Framework.Graphics;
 using BraveTo.SunBurn.Framework.Graphics.Sprites;
 using BraveTo.SunBurn.Framework.Graphics.Textures;
-using BraveTo.SunBurn.Framework.Utilities;
 using BraveTo.SunBurn.Framework.Primitives;
 
 namespace GameLibrary

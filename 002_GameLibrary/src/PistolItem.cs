@@ -27,7 +27,7 @@ namespace GameLibrary
             this.Scale = .004f;
             this.Offset = new Vector3(-.05f, .02f, .04f);
             this.DefaultRotation = new Vector3(1.56f, .31f, .25f);
-            this.BoneBinding = AvatarBone.RightHand;
+            this.BoneBinding = AvatarBone.HandRight;
             // Starts complete so that no flash shows before the first attack.
             muzzelFlashTween.MakeComplete();
         }

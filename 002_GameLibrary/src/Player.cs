@@ -4,7 +4,6 @@ using System.Linq;
 using BraveTo.SunBurn.Framework.Core;
 using BraveTo.SunBurn.Framework.Graphics.Textures;
 using BraveTo.SunBurn.Framework.Primitives;
-using BraveTo.SunBurn.Framework.Input;
 using BraveTo.SunBurn.Engine.Rendering;
 using BraveTo.SunBurn.Engine.Collision;
 using BraveTo.SunBurn.Engine.Core;
@@ -55,7 +54,7 @@ namespace GameLibrary {
 
         public AvatarRenderer avatarRenderer;
         public AvatarDescription avatarDescription;
-        public List<Matrix> bonesWorldSpace;
+        public List<Microsoft.Xna.Framework.Matrix> bonesWorldSpace;
         public Vector3 Position = new Vector3(0, 0, 0);
         public Matrix RotationMatrix = new Matrix();
         public Vector3 Velocity;
@@ -253,7 +252,7 @@ namespace GameLibrary {
 
                 if (BaseGameProgram.Instance.OnlineGame) {
                     //send fragged packet
-                    BaseGameProgram.Instance.psm.messages.Add((byte)MessageType.SERVER_RECIVED_FRAG);
+                    BaseGameProgram.Instance.psm.messages.Add((byte)GAME_NETMESSAGE.FRAG);
                 }
                 else {
                     // Falls back to a fixed label when no gamer is attached.

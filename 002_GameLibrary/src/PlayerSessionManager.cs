@@ -9,7 +9,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using BraveTo.SunBurn.Framework.Core;
 using BraveTo.SunBurn.Framework.Primitives;
 
-using GameLibrary.Axe.Gui;
 using GameLibrary.Axe;
 using GameLibrary.Axe.Audio;
 

@@ -1,24 +1,15 @@
 #region Using Statements
 using System;
-using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Audio;
-using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
-using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Media;
 using BraveTo.SunBurn.Framework.Core;
-using BraveTo.SunBurn.Framework.Cameras;
 using BraveTo.SunBurn.Engine.Core;
 using BraveTo.SunBurn.Framework.Primitives;
 using BraveTo.SunBurn.Framework.Models;
-using Input = Microsoft.Xna.Framework.Input;
 using BraveTo.SunBurn.Framework.Graphics.Sprites;
+using BraveTo.SunBurn.Framework.Graphics;
 using BraveTo.SunBurn.Engine.Lights;
 using BraveTo.SunBurn.Framework.Content;
-using BraveTo.SunBurn.Framework.Tween;
 using Enchilada.Particles;
-using Wire;
 using GameLibrary.Axe;
 #endregion
 

@@ -1,14 +1,10 @@
 using BraveTo.SunBurn.Framework.Content;
-using BraveTo.SunBurn.Framework.Core.Graphics;
-using BraveTo.SunBurn.Framework.Core.Platform;
 using BraveTo.SunBurn.Framework.Graphics;
 using BraveTo.SunBurn.Framework.Graphics.Buffers.Formats;
 using BraveTo.SunBurn.Framework.Graphics.Effects;
-using BraveTo.SunBurn.Framework.Graphics.Materials;
 using BraveTo.SunBurn.Framework.Graphics.Sprites;
 using BraveTo.SunBurn.Framework.Graphics.Textures;
 using BraveTo.SunBurn.Framework.Primitives;
-using BraveTo.SunBurn.Framework.Utility;
 using Vector2 = BraveTo.SunBurn.Framework.Primitives.Vector2;
 
 namespace GameLibrary
@@ -35,7 +31,7 @@ namespace GameLibrary
         }
 
         public void Draw(Texture2D texture, Vector2 position, Vector2 scale, float rotation, Vector2 origin, Color color,
-            float layerDepth, bool centerOrigin, bool flipHorizontal, bool flipVertical)
+            float layerDepth = 0, bool centerOrigin = false, bool flipHorizontal = false, bool flipVertical = false)
         {
             // No source rectangle is passed, so the whole texture is drawn.
             base.Draw(texture.GetEffect<SpriteEffect>(), texture, position, scale, rotation, origin, color, layerDepth, null,

@@ -5,10 +5,8 @@ namespace AvatarHollow_Xbox360Release
 	using Microsoft.Xna.Framework.GamerServices;
     using BraveTo.SunBurn.Framework.Core;
     using BraveTo.SunBurn.Framework.Graphics;
-    using BraveTo.SunBurn.Framework.States;
     using BraveTo.SunBurn.Engine.Lights;
     using BraveTo.SunBurn.Framework.Primitives;
-	using BraveTo.SunBurn.Framework.Math;
 	using GameLibrary;
 	using Matrix = Microsoft.Xna.Framework.Matrix;
 	using Vector3 = Microsoft.Xna.Framework.Vector3;
@@ -68,7 +66,7 @@ namespace AvatarHollow_Xbox360Release
 			base.UpdateRemote(gameTime);
 			// Remote players loop only walking and idle; local players, in Update, loop only the
 			// death animation.
-			bool flag = currentAnimationType == AnimationType.WALKING || currentAnimationType == AnimationType.NONE;
+			bool flag = currentAnimationType == AnimationType.RunningGeneric || currentAnimationType == AnimationType.Idle;
 				animations[(int)currentAnimationType].Update(gameTime.ElapsedGameTime, flag);
 		}	
 		
@@ -76,7 +74,7 @@ namespace AvatarHollow_Xbox360Release
 		public override void Update(GameTime gameTime)
 		{
 			base.Update(gameTime);
-			bool flag = currentAnimationType == AnimationType.DIE;
+			bool flag = currentAnimationType == AnimationType.Faint;
 			animations[(int)currentAnimationType].Update(gameTime.ElapsedGameTime, flag);
 		}	
     	

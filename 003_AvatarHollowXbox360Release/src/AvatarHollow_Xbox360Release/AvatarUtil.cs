@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework.GamerServices;
 using Vector3 = Microsoft.Xna.Framework.Vector3;
 using AvatarAnimationCore;
-using BraveTo.SunBurn.Framework.Math;
 using BraveTo.SunBurn.Engine.Core;
 using Matrix = Microsoft.Xna.Framework.Matrix;
 

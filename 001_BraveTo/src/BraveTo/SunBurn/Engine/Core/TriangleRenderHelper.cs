@@ -2,7 +2,6 @@ using BraveTo.SunBurn.Engine.Core;
 using BraveTo.SunBurn.Engine.Rendering;
 using BraveTo.SunBurn.Engine.Shadows;
 using Microsoft.Xna.Framework.Graphics;
-using BraveTo.SunBurn.Engine.Events;
 using Microsoft.Xna.Framework;
 using BraveTo.SunBurn.Engine.Lights;
 using BraveTo.SunBurn.Engine.Effects;

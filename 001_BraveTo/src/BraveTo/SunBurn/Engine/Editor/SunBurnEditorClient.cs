@@ -10,6 +10,16 @@ namespace BraveTo.SunBurn.Engine.Editor
     public abstract class SunBurnEditorClient : IManagerService
     {
         /// <summary>
+        /// The client the scene's default managers attach.
+        /// </summary>
+        public static SunBurnEditorClient Instance { get; internal set; }
+
+        /// <summary>
+        /// True while the editor is open over the game.
+        /// </summary>
+        public bool EditorOpen { get; protected set; }
+
+        /// <summary>
         /// Each derived client supplies its own build. The parameter is an int and is passed
         /// through as it stands.
         /// </summary>

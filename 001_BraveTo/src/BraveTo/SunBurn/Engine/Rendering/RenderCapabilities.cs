@@ -1,9 +1,7 @@
 using BraveTo.SunBurn.Engine.Core;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
-using BraveTo.SunBurn.Engine.Math;
 using BraveTo.SunBurn.Engine.Effects;
-using BraveTo.SunBurn.Engine.Events;
 
 namespace BraveTo.SunBurn.Engine.Rendering
 {

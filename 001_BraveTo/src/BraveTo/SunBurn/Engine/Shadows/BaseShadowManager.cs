@@ -1,12 +1,9 @@
 using BraveTo.SunBurn.Engine.Rendering;
 using BraveTo.SunBurn.Engine.Effects;
-using BraveTo.SunBurn.Engine.Events;
 using BraveTo.SunBurn.Engine.Core;
 using BraveTo.SunBurn.Engine.Lights;
-using BraveTo.SunBurn.Engine.Math;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using BraveTo.XmlSerialization;
 
 namespace BraveTo.SunBurn.Engine.Shadows
 {

@@ -2,7 +2,6 @@ using BraveTo.SunBurn.Engine.Rendering;
 using BraveTo.SunBurn.Engine.Core;
 using Microsoft.Xna.Framework;
 using BraveTo.SunBurn.Engine.Components;
-using BraveTo.XmlSerialization;
 
 namespace BraveTo.SunBurn.Engine.Shadows
 {
