@@ -20,6 +20,14 @@ namespace BraveTo.SunBurn.Framework.Graphics.Sprites
         private readonly Texture2D texture = new Texture2D(1, 1);
 
         public Texture2D Texture { get { return texture; } }
+
+        /// <summary>
+        /// A placeholder font has no glyphs, so every string measures zero.
+        /// </summary>
+        public Vector2 MeasureString(string text)
+        {
+            return Vector2.Zero;
+        }
     }
 
     public class SpriteImmediateRenderer<TVertex> where TVertex : struct
