@@ -107,6 +107,8 @@ namespace GameLibrary
         {
             BaseGameProgram.Instance.Paused = false;
             BaseGameProgram.Instance.player.spawn();
+            enemyManager.Initialize(sceneInterface);
+            enemyManager.GeneratePacks();
         }
 
         /// <summary>
@@ -294,6 +296,7 @@ namespace GameLibrary
             projectileManager.Update(gameTime);
             
             ammoManager.Update(gameTime);
+            enemyManager.Update(gameTime, view);
 
             foreach (var player in BaseGameProgram.Instance.players.Values)
             {
@@ -346,6 +349,8 @@ namespace GameLibrary
             {
                 player.Draw(gameTime, view, projection);
             }
+
+            enemyManager.Draw(gameTime, view, projection);
 
             var player1 = BaseGameProgram.Instance.player;   
 

@@ -1,4 +1,4 @@
-// Stand-in for the BraveTo.SunBurn engine's sounds: sources keep their state and play nothing.
+// Stand-in for the BraveTo.SunBurn engine's sounds: sources keep their settings and play nothing.
 namespace BraveTo.SunBurn.Framework.Audio
 {
     public enum SoundState
@@ -17,22 +17,15 @@ namespace BraveTo.SunBurn.Framework.Audio
     }
 
     /// <summary>
-    /// Nothing is heard, so a sound that is not looped is over as soon as it is played.
+    /// Keeps its volume and looping; nothing is heard.
     /// </summary>
     public class SoundEffectSource
     {
-        private SoundState state = SoundState.Stopped;
-
         public float Volume { get; set; }
         public bool Looped { get; set; }
 
-        public SoundState State
-        {
-            get { return state == SoundState.Playing && !Looped ? SoundState.Stopped : state; }
-        }
-
-        public void Play() { state = SoundState.Playing; }
-        public void Pause() { state = SoundState.Paused; }
-        public void Stop() { state = SoundState.Stopped; }
+        public void Play() { }
+        public void Pause() { }
+        public void Stop() { }
     }
 }
