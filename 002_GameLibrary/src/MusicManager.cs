@@ -47,9 +47,8 @@ namespace GameLibrary {
 				Step = 0;
 			}
 
-			// Only the stored value changes; the playing source's Volume is set just in
-			// LoadContent.
 			musicVolume = MUSIC_VOLUME_SCALAR * this.Step;
+			LLSMusicInstance.Volume = musicVolume;
 		}
 
 	
