@@ -134,12 +134,14 @@ namespace AvatarHollow.Tests
         }
 
         /// <summary>
-        /// An offline game started from the main menu, the player on the ground and at rest.
+        /// An offline game started from the main menu, the player on the ground, at rest and with
+        /// no animation running.
         /// </summary>
         public static Player StartOffline()
         {
             ToMainMenu();
             Press(Keys.Enter);
+            Player.reset();
             Player.Position = new BraveTo.SunBurn.Framework.Primitives.Vector3(0, 0, 0);
             Player.Yaw = 0;
             Player.Pitch = 0;
