@@ -1,5 +1,3 @@
-using BraveTo.SunBurn.Framework.Primitives;
-
 namespace GameLibrary
 {
     /// <summary>
@@ -8,34 +6,15 @@ namespace GameLibrary
     class GlobalOptionsScreen : MenuScreen
     {
         MenuEntry musicVolumeEntry;
-        MenuEntry controlsEntry;
-        MenuEntry backEntry;
 
         /// <summary>
-        /// Everything is built here, since nobody calls LoadContent on this screen. Entries are
-        /// stacked 60 px apart like the main menu's, starting at y=310.
+        /// Everything is built here, since nobody calls LoadContent on this screen.
         /// </summary>
         public GlobalOptionsScreen()
         {
-            int i = 0;
-
-            musicVolumeEntry = new MenuEntry(MusicVolumeText(), i++);
-            musicVolumeEntry.Selected += MusicVolumeSelected;
-            MenuEntries.Add(musicVolumeEntry);
-
-            controlsEntry = new MenuEntry("Controls", i++);
-            controlsEntry.Selected += ControlsSelected;
-            MenuEntries.Add(controlsEntry);
-
-            backEntry = new MenuEntry("Back", i++);
-            backEntry.Selected += BackSelected;
-            MenuEntries.Add(backEntry);
-
-            for (i = 0; i < MenuEntries.Count; i++)
-            {
-                MenuEntries[i].Font = Fonts.Orion36;
-                MenuEntries[i].Position = new Vector2(((int)GameProperties.ScreenCenterPoint.X - 172), 250 + 60 * (i + 1));
-            }
+            musicVolumeEntry = AddEntry(MusicVolumeText(), MusicVolumeSelected);
+            AddEntry("Controls", ControlsSelected);
+            AddEntry("Back", BackSelected);
         }
 
         /// <summary>
@@ -58,11 +37,6 @@ namespace GameLibrary
         public void ControlsSelected(object sender, MenuEntrySelectedEventArgs e)
         {
             ScreenManager.AddScreen(ScreenConstants.screenMap[Screens.Controls]);
-        }
-
-        public void BackSelected(object sender, MenuEntrySelectedEventArgs e)
-        {
-            ExitScreen();
         }
     }
 }

@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using BraveTo.SunBurn.Framework.Core;
 using BraveTo.SunBurn.Framework.Graphics.Sprites;
+using BraveTo.SunBurn.Framework.Primitives;
 using GameLibrary.Axe.Audio;
 
 namespace GameLibrary
@@ -21,6 +23,27 @@ namespace GameLibrary
         public List<MenuEntry> MenuEntries
         {
             get { return menuEntries; }
+        }
+
+        /// <summary>
+        /// Adds an entry below the others, stacked 60 px apart like the main menu's from y=310.
+        /// </summary>
+        protected MenuEntry AddEntry(string text, EventHandler<MenuEntrySelectedEventArgs> selected)
+        {
+            MenuEntry entry = new MenuEntry(text, menuEntries.Count);
+            entry.Font = Fonts.Orion36;
+            entry.Position = new Vector2((int)GameProperties.ScreenCenterPoint.X - 172, 250 + 60 * (menuEntries.Count + 1));
+            entry.Selected += selected;
+            menuEntries.Add(entry);
+            return entry;
+        }
+
+        /// <summary>
+        /// Handler for a "Back" entry.
+        /// </summary>
+        protected void BackSelected(object sender, EventArgs e)
+        {
+            ExitScreen();
         }
 
         /// <summary>

@@ -1,5 +1,3 @@
-using BraveTo.SunBurn.Framework.Primitives;
-
 namespace GameLibrary
 {
     /// <summary>
@@ -7,34 +5,11 @@ namespace GameLibrary
     /// </summary>
     class MultiPlayerSelectScreen : MenuScreen
     {
-        MenuEntry hostEntry;
-        MenuEntry joinEntry;
-        MenuEntry backEntry;
-
-        /// <summary>
-        /// Entries are stacked 60 px apart like the main menu's, starting at y=310.
-        /// </summary>
         public MultiPlayerSelectScreen()
         {
-            int i = 0;
-
-            hostEntry = new MenuEntry("Host Game", i++);
-            hostEntry.Selected += HostGameSelected;
-            MenuEntries.Add(hostEntry);
-
-            joinEntry = new MenuEntry("Join Game", i++);
-            joinEntry.Selected += JoinGameSelected;
-            MenuEntries.Add(joinEntry);
-
-            backEntry = new MenuEntry("Back", i++);
-            backEntry.Selected += BackSelected;
-            MenuEntries.Add(backEntry);
-
-            for (i = 0; i < MenuEntries.Count; i++)
-            {
-                MenuEntries[i].Font = Fonts.Orion36;
-                MenuEntries[i].Position = new Vector2(((int)GameProperties.ScreenCenterPoint.X - 172), 250 + 60 * (i + 1));
-            }
+            AddEntry("Host Game", HostGameSelected);
+            AddEntry("Join Game", JoinGameSelected);
+            AddEntry("Back", BackSelected);
         }
 
         public void HostGameSelected(object sender, MenuEntrySelectedEventArgs e)
@@ -48,11 +23,6 @@ namespace GameLibrary
         public void JoinGameSelected(object sender, MenuEntrySelectedEventArgs e)
         {
             ScreenManager.AddScreen(new JoinGameScreen());
-        }
-
-        public void BackSelected(object sender, MenuEntrySelectedEventArgs e)
-        {
-            ExitScreen();
         }
     }
 }
