@@ -52,6 +52,14 @@ namespace Enchilada.Particles
 
     public abstract class ParticleModifier
     {
+        protected ParticleModifier(float start, float end)
+        {
+            Start = start;
+            End = end;
+        }
+
+        public float Start { get; private set; }
+        public float End { get; private set; }
     }
 
     public class TriggerContext
@@ -145,25 +153,11 @@ namespace Enchilada.Particles.Modifiers
 {
     public class Size2Modifier : ParticleModifier
     {
-        public Size2Modifier(float start, float end)
-        {
-            Start = start;
-            End = end;
-        }
-
-        public float Start { get; private set; }
-        public float End { get; private set; }
+        public Size2Modifier(float start, float end) : base(start, end) { }
     }
 
     public class Alpha2Modifier : ParticleModifier
     {
-        public Alpha2Modifier(float start, float end)
-        {
-            Start = start;
-            End = end;
-        }
-
-        public float Start { get; private set; }
-        public float End { get; private set; }
+        public Alpha2Modifier(float start, float end) : base(start, end) { }
     }
 }
