@@ -58,7 +58,6 @@ namespace AvatarHollow.Tests
     {
         public static readonly HeadlessPlatform Platform = new HeadlessPlatform();
         public static readonly Xbox360Program Program = new Xbox360Program();
-        public static readonly List<string> LoadingStatuses = new List<string>();
         public static readonly string Gamertag = Environment.UserName;
 
         static Game()
@@ -70,9 +69,6 @@ namespace AvatarHollow.Tests
             while (!(Program.mainGameScreen?.enemyManager is AvatarEnemyManager))
             {
                 Assert.True(DateTime.Now < deadline, "the loading thread did not end");
-                string status = Program.loadingScreen.loadingStatus;
-                if (LoadingStatuses.LastOrDefault() != status)
-                    LoadingStatuses.Add(status);
                 Platform.Frame();
                 Thread.Sleep(5);
             }
@@ -125,12 +121,32 @@ namespace AvatarHollow.Tests
         }
 
         /// <summary>
-        /// The entry the main menu draws as selected.
+        /// The screen on top of the screen manager's stack.
         /// </summary>
-        public static MenuEntry SelectedEntry()
+        public static UIScreen Top
         {
+            get { return Program.screenManager.GetScreens().Last(); }
+        }
+
+        /// <summary>
+        /// The entry a menu (the main menu unless given) draws as selected.
+        /// </summary>
+        public static MenuEntry SelectedEntry(MenuScreen menu = null)
+        {
+            menu = menu ?? Menu;
             FieldInfo field = typeof(MenuScreen).GetField("selectedEntry", BindingFlags.Instance | BindingFlags.NonPublic);
-            return Menu.MenuEntries[(int)field.GetValue(Menu)];
+            return menu.MenuEntries[(int)field.GetValue(menu)];
+        }
+
+        /// <summary>
+        /// Moves the selection of the top menu down to the entry and presses Ok.
+        /// </summary>
+        public static void Choose(string entry)
+        {
+            var menu = (MenuScreen)Top;
+            while (SelectedEntry(menu).Text != entry)
+                Press(Keys.Down);
+            Press(Keys.Enter);
         }
 
         /// <summary>

@@ -11,18 +11,6 @@ namespace AvatarHollow.Tests
 {
     public class MenuTests
     {
-        private static UIScreen Top
-        {
-            get { return Game.Program.screenManager.GetScreens().Last(); }
-        }
-
-        private static void Choose(string entry)
-        {
-            while (Game.SelectedEntry().Text != entry)
-                Game.Press(Keys.Down);
-            Game.Press(Keys.Enter);
-        }
-
         [Fact]
         public void MainMenuMovesWrapsBothWaysWithSoundAndOkSelects()
         {
@@ -37,8 +25,8 @@ namespace AvatarHollow.Tests
             Game.Press(Keys.Right);
             Assert.Equal("Online Game ", Game.SelectedEntry().Text);
 
-            Choose("Credits");
-            Assert.IsType<CreditScreen>(Top);
+            Game.Choose("Credits");
+            Assert.IsType<CreditScreen>(Game.Top);
             Assert.Contains(Game.Program.AudioManager.Playing, i => i.Audio == GameAudio.MenuSelect);
         }
 
@@ -52,7 +40,7 @@ namespace AvatarHollow.Tests
             try
             {
                 Game.Press(Keys.Enter);
-                Assert.Same(ScreenConstants.screenMap[Screens.GamerRequiredOkScreen], Top);
+                Assert.Same(ScreenConstants.screenMap[Screens.GamerRequiredOkScreen], Game.Top);
                 Assert.Equal(MainMenuState.PressStart, Game.Menu.mainMenuState);
             }
             finally
@@ -75,20 +63,20 @@ namespace AvatarHollow.Tests
         public void CreditsCloseOnOkBackOrTheLeftTrigger()
         {
             Game.ToMainMenu();
-            Choose("Credits");
+            Game.Choose("Credits");
             Game.Press(Keys.Escape);
-            Assert.IsType<MainMenuScreen>(Top);
+            Assert.IsType<MainMenuScreen>(Game.Top);
 
-            Choose("Credits");
+            Game.Choose("Credits");
             Game.Press(Keys.Enter);
-            Assert.IsType<MainMenuScreen>(Top);
+            Assert.IsType<MainMenuScreen>(Game.Top);
 
-            Choose("Credits");
+            Game.Choose("Credits");
             UI_InputManager.previousGamePadState = new GamePadState();
             UI_InputManager.currentGamePadState = new GamePadState(new GamePadThumbSticks(), new GamePadTriggers(1, 0),
                 new GamePadButtons(Buttons.LeftTrigger), new GamePadDPad());
-            Top.HandleInput();
-            Assert.IsType<MainMenuScreen>(Top);
+            Game.Top.HandleInput();
+            Assert.IsType<MainMenuScreen>(Game.Top);
         }
 
         [Fact]
@@ -97,8 +85,8 @@ namespace AvatarHollow.Tests
             Game.ToMainMenu();
             MusicManager music = Game.Program.MusicManager;
             music.Step = 9;
-            Choose("Options");
-            Assert.IsType<GlobalOptionsScreen>(Top);
+            Game.Choose("Options");
+            Assert.IsType<GlobalOptionsScreen>(Game.Top);
 
             Game.Press(Keys.Enter);
             Assert.Equal(10, music.Step);
@@ -106,24 +94,24 @@ namespace AvatarHollow.Tests
             Game.Press(Keys.Enter);
             Assert.Equal(0, music.Step);
             Assert.Equal(0f, MusicManager.LLSMusicInstance.Volume);
-            Assert.Equal("Music Volume: 0", ((MenuScreen)Top).MenuEntries[0].Text);
+            Assert.Equal("Music Volume: 0", ((MenuScreen)Game.Top).MenuEntries[0].Text);
 
             Game.Press(Keys.Down);
             Game.Press(Keys.Enter);
-            Assert.Same(ScreenConstants.screenMap[Screens.Controls], Top);
+            Assert.Same(ScreenConstants.screenMap[Screens.Controls], Game.Top);
             Game.Press(Keys.Enter);
             Game.Press(Keys.Escape);
-            Assert.IsType<MainMenuScreen>(Top);
+            Assert.IsType<MainMenuScreen>(Game.Top);
         }
 
         [Fact]
         public void OnlineGameInTrialIsRestricted()
         {
             Game.ToMainMenu();
-            Choose("Online Game ");
-            Assert.Same(ScreenConstants.screenMap[Screens.DemoOnlinePlayRestricted], Top);
+            Game.Choose("Online Game ");
+            Assert.Same(ScreenConstants.screenMap[Screens.DemoOnlinePlayRestricted], Game.Top);
             Game.Press(Keys.Enter);
-            Assert.IsType<MainMenuScreen>(Top);
+            Assert.IsType<MainMenuScreen>(Game.Top);
         }
 
         [Fact]
@@ -149,7 +137,7 @@ namespace AvatarHollow.Tests
             try
             {
                 Game.Press(Keys.Y);
-                Assert.Same(ScreenConstants.screenMap[Screens.DemoNoRightsToBuy], Top);
+                Assert.Same(ScreenConstants.screenMap[Screens.DemoNoRightsToBuy], Game.Top);
             }
             finally
             {
@@ -185,7 +173,7 @@ namespace AvatarHollow.Tests
         public void QuitEndsTheGameLoop()
         {
             Game.ToMainMenu();
-            Choose("Quit");
+            Game.Choose("Quit");
             Assert.True(Game.Platform.ExitRequested);
         }
     }

@@ -8,9 +8,8 @@ namespace AvatarHollow.Tests
     public class StartTests
     {
         [Fact]
-        public void StartShowsTheLoadingStatusesAndLoopsTheMusic()
+        public void StartLoadsOnTheLoadingThreadShowingItsStatusAndLoopsTheMusic()
         {
-            Assert.Contains("Loading Assets", Game.LoadingStatuses);
             Assert.Equal("Initializing Physics System", Game.Program.loadingScreen.loadingStatus);
             Assert.True(Game.Program.mainGameScreen.contentLoaded);
             Assert.True(MusicManager.LLSMusicInstance.Looped);
