@@ -1,5 +1,6 @@
 #region Using Statements
 using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Input;
 
 using BraveTo.SunBurn.Framework.Core;
 using BraveTo.SunBurn.Engine.Core;
@@ -81,11 +82,11 @@ namespace GameLibrary
             {
                 // X opens the confirmation instead of quitting at once, so one stray press cannot
                 // end the match.
-                if (UI_InputManager.IsGamePadXTriggered())
+                if (UI_InputManager.IsGamePadXTriggered() || UI_InputManager.IsKeyTriggered(Keys.X))
                 {
                     pauseMenuState = PauseMenuState.QuitAreYouSure;
                 }
-                else if (UI_InputManager.IsGamePadBTriggered() ||
+                else if (UI_InputManager.IsGamePadBTriggered() || UI_InputManager.IsKeyTriggered(Keys.B) ||
                     UI_InputManager.IsGamePadBackTriggered())
                 {
                     // Unpause
@@ -97,7 +98,7 @@ namespace GameLibrary
 
                 // The A and B checks are separate ifs, not else-if, so both run in the same frame
                 // when both buttons trigger.
-                if (UI_InputManager.IsGamePadATriggered())
+                if (UI_InputManager.IsGamePadATriggered() || UI_InputManager.IsKeyTriggered(Keys.A))
                 {
                     AudioManager.Play( GameAudio.MenuSelect, 4 );
                       BaseGameProgram.Instance.ResetToMainMenu();
@@ -105,7 +106,7 @@ namespace GameLibrary
 
                 // B or Back returns to the pause screen without unpausing; a second press is
                 // needed to resume.
-                if (UI_InputManager.IsGamePadBTriggered() ||
+                if (UI_InputManager.IsGamePadBTriggered() || UI_InputManager.IsKeyTriggered(Keys.B) ||
                 UI_InputManager.IsGamePadBackTriggered())
                 {
                     AudioManager.Play( GameAudio.MenuSelect, 4 );

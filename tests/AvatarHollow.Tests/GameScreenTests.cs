@@ -17,13 +17,6 @@ namespace AvatarHollow.Tests
             return new GameTime(TimeSpan.FromSeconds(seconds));
         }
 
-        private static void Pad(Buttons button)
-        {
-            UI_InputManager.previousGamePadState = new GamePadState();
-            UI_InputManager.currentGamePadState = new GamePadState(new GamePadThumbSticks(), new GamePadTriggers(),
-                new GamePadButtons(button), new GamePadDPad());
-        }
-
         [Fact]
         public void EscapePausesAndTheQuitConfirmationReturnsToTheMainMenu()
         {
@@ -34,20 +27,15 @@ namespace AvatarHollow.Tests
             Game.Platform.Frame();
             Assert.Equal(0f, player.Velocity.X);
 
-            var pause = new PauseMenu();
-            Pad(Buttons.X);
-            pause.Update(Seconds(0.1));
-            Pad(Buttons.B);
-            pause.Update(Seconds(0.1));
+            Game.Press(Keys.X);
+            Game.Press(Keys.B);
             Assert.True(Game.Program.Paused, "B on the confirmation goes back to the pause menu");
-            Pad(Buttons.B);
-            pause.Update(Seconds(0.1));
+            Game.Press(Keys.B);
             Assert.False(Game.Program.Paused);
 
-            Pad(Buttons.X);
-            pause.Update(Seconds(0.1));
-            Pad(Buttons.A);
-            pause.Update(Seconds(0.1));
+            Game.Press(Keys.Escape);
+            Game.Press(Keys.X);
+            Game.Press(Keys.A);
             Assert.IsType<MainMenuScreen>(Game.Program.screenManager.GetScreens().Single());
         }
 
