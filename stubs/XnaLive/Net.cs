@@ -60,7 +60,6 @@ namespace Microsoft.Xna.Framework.Net
         // Delivers only to the recipient (the same gamer as seen by whichever session object owns it).
         public void SendData(PacketWriter data, SendDataOptions options, NetworkGamer recipient)
         {
-            if (recipient == null) throw new ArgumentNullException(nameof(recipient));
             Send(data, recipient.Entry);
         }
 
@@ -226,14 +225,12 @@ namespace Microsoft.Xna.Framework.Net
 
         public static NetworkSession Join(AvailableNetworkSession availableSession)
         {
-            if (availableSession == null) throw new ArgumentNullException(nameof(availableSession));
             lock (Sync) return AddSession(availableSession.Hub, availableSession.LocalGamers);
         }
 
         // Called with Sync held: adds a session object for these gamers and queues the GamerJoined events.
         static NetworkSession AddSession(SessionHub hub, IList<SignedInGamer> gamers)
         {
-            if (gamers == null || gamers.Count == 0) throw new ArgumentException("At least one local gamer is needed.");
             if (hub.Closed) throw new NetworkSessionJoinException("The session is no longer available.");
             int count = hub.Sessions.Sum(s => s.localGamers.Count);
             if (count + gamers.Count > hub.MaxGamers) throw new NetworkSessionJoinException("The session is full.");

@@ -4,7 +4,6 @@ namespace BraveTo.SunBurn.Framework.Audio
     public enum SoundState
     {
         Playing,
-        Paused,
         Stopped,
     }
 
