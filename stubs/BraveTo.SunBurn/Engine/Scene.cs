@@ -188,7 +188,8 @@ namespace BraveTo.SunBurn.Engine.Core
             float length = (end - start).Length();
             if (length == 0)
                 return;
-            var ray = new Microsoft.Xna.Framework.Ray(start.ToXna(), Vector3.Normalize(end - start).ToXna());
+            Vector3 direction = Vector3.Normalize(end - start);
+            var ray = new Microsoft.Xna.Framework.Ray(start.ToXna(), direction.ToXna());
             float nearest = length;
             foreach (SceneEntity entity in objects.Entities())
             {
@@ -200,7 +201,7 @@ namespace BraveTo.SunBurn.Engine.Core
                 {
                     nearest = distance.Value;
                     hit.ContactObject = entity;
-                    hit.ContactPoint = start + Vector3.Normalize(end - start) * distance.Value;
+                    hit.ContactPoint = start + direction * distance.Value;
                 }
             }
         }
