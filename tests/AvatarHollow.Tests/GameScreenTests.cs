@@ -78,6 +78,8 @@ namespace AvatarHollow.Tests
             Assert.InRange(area.enemies.Count, EnemyManager.minMonstersPerPack, EnemyManager.maxMonstersPerPack - 1);
             Vector3[] layout = area.enemies.Select(e => e.Position).ToArray();
             Assert.All(layout, p => Assert.True(area.detectArea.Intersects(new BoundingBox(p, p))));
+            Assert.All(area.enemies, e => Assert.True(e.collisionBounds.Intersects(new BoundingBox(e.Position, e.Position))
+                && e.awareBox.Intersects(new BoundingBox(e.Position, e.Position)), "a frozen nomad's boxes stand where it stands"));
             enemies.GeneratePacks();
             Assert.Equal(layout, area.enemies.Select(e => e.Position).ToArray());
 
@@ -85,7 +87,8 @@ namespace AvatarHollow.Tests
             Assert.Equal(layout, area.enemies.Select(e => e.Position).ToArray());
 
             Nomad nomad = (Nomad)area.enemies[0];
-            player.Position = nomad.Position + new Vector3(0, 0, 4);
+            area.enemies.RemoveRange(1, area.enemies.Count - 1);
+            player.Position = nomad.Position + new Vector3(3, 0, -3); // diagonal, where a box at the eye meets the body
             player.Update(Seconds(0));
             int count = Game.Program.mainGameScreen.projectileManager.projectileList.Count;
             for (int i = 0; i < 4; i++)
@@ -95,6 +98,7 @@ namespace AvatarHollow.Tests
             for (int i = 0; i < 5; i++)
                 shot.Update(Seconds(1.0 / 60));
             Assert.True(player.health < Player.MaxHealth);
+            Assert.Equal(100, nomad.health);
 
             nomad.hit(60);
             nomad.hit(60);

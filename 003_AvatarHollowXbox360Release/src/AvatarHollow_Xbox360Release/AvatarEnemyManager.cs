@@ -63,6 +63,7 @@ namespace AvatarHollow_Xbox360Release
 				BaseGameProgram.Instance.SceneInterface.CollisionManager.RayCast(nomad.Position, nomad.Position - gravityRay, ref firstYHit);
 
 				nomad.Position.Y = firstYHit.ContactPoint.Y;
+				nomad.PlaceBounds();
 				enemyPackArea.enemies.Add(nomad);
 			}
 		}

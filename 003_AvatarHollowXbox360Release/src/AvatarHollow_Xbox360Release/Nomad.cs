@@ -30,6 +30,11 @@ namespace AvatarHollow_Xbox360Release
 		/// A nomad closes in no nearer than this, and stops roaming this near its target.
 		/// </summary>
 		private const float FIRING_DISTANCE = 6f;
+		/// <summary>
+		/// A shot starts this far out from the eye, so that after its first step its box no longer
+		/// meets the nomad's own body at any bearing.
+		/// </summary>
+		private const float MUZZLE_DISTANCE = 0.5f;
 
 		private EnemyPackAreaComponent packArea;
 		private Vector3 awareMin;
@@ -106,7 +111,10 @@ namespace AvatarHollow_Xbox360Release
 			PlaceBounds();
 		}
 
-		private void PlaceBounds()
+		/// <summary>
+		/// Centres the body and aware boxes on the nomad; the pack calls it once the nomad is placed.
+		/// </summary>
+		public void PlaceBounds()
 		{
 			collisionBounds.Min = Position + bodyMin;
 			collisionBounds.Max = Position + bodyMax;
@@ -138,7 +146,7 @@ namespace AvatarHollow_Xbox360Release
 		}
 
 		/// <summary>
-		/// Fires an enemy shot from the nomad's eye at the player's eye.
+		/// Fires an enemy shot from in front of the nomad's eye at the player's eye.
 		/// </summary>
 		private void FireAt(Player player)
 		{
@@ -146,9 +154,10 @@ namespace AvatarHollow_Xbox360Release
 			PlayAnimation(AnimationType.ShootPistol);
 			Vector3 eye = Position + eyeOffset;
 			Vector3 direction = Vector3.Normalize(player.Position + player.EyeOffset - eye);
+			Vector3 muzzle = eye + direction * MUZZLE_DISTANCE;
 			Projectile projectile = new Projectile();
 			projectile.isPlayerProjectile = false;
-			projectile.Create(eye.X, eye.Y, eye.Z, direction.X, direction.Y, direction.Z, 0);
+			projectile.Create(muzzle.X, muzzle.Y, muzzle.Z, direction.X, direction.Y, direction.Z, 0);
 			BaseGameProgram.Instance.mainGameScreen.projectileManager.Add(projectile);
 			AudioManager.Play3d(player.Position, Position, GameAudio.PistolShot, GameAudio.Zombie, false);
 		}
