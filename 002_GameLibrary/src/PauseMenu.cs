@@ -32,8 +32,7 @@ namespace GameLibrary
         }
 
         /// <summary>
-        /// Starts on the pause screen; the state is not reset when the game unpauses, so reopening
-        /// shows whichever screen was last active.
+        /// Starts on the pause screen, and quitting puts it back there, so each pause opens on it.
         /// </summary>
         private PauseMenuState pauseMenuState = PauseMenuState.PauseMenu;
 
@@ -101,6 +100,7 @@ namespace GameLibrary
                 if (UI_InputManager.IsGamePadATriggered() || UI_InputManager.IsKeyTriggered(Keys.A))
                 {
                     AudioManager.Play( GameAudio.MenuSelect, 4 );
+                    pauseMenuState = PauseMenuState.PauseMenu;
                       BaseGameProgram.Instance.ResetToMainMenu();
                 }
 

@@ -37,6 +37,11 @@ namespace AvatarHollow.Tests
             Game.Press(Keys.X);
             Game.Press(Keys.A);
             Assert.IsType<MainMenuScreen>(Game.Program.screenManager.GetScreens().Single());
+
+            Game.StartOffline();
+            Game.Press(Keys.Escape);
+            Game.Press(Keys.B);
+            Assert.False(Game.Program.Paused, "the next pause opens on the pause screen, not the confirmation");
         }
 
         [Fact]
