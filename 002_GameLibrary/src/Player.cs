@@ -825,7 +825,7 @@ namespace GameLibrary {
             for (int i = 0; i < sceneEntities.Count; i++) {
                 AmmoComponent ammo = sceneEntities[i].Components.GetComponent<AmmoComponent>(false);
                 if (ammo != null) {
-                    ItemHint it = itemHintPool; 
+                    ItemHint it = new ItemHint();
                     it.name = ammo.isEmpty ? emptyName : fullName;
                     it.position = sceneEntities[i].World.Translation;
                     it.hasAmmo = !ammo.isEmpty;

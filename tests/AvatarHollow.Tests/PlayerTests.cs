@@ -262,6 +262,7 @@ namespace AvatarHollow.Tests
             SceneEntity box = Submit(new Vector3(-100, 0, 101), new Vector3(0.3f, 0.3f, 0.3f));
             var ammo = new AmmoComponent();
             box.Components.Add(ammo);
+            Submit(new Vector3(-100, 0, 110), new Vector3(0.3f, 0.3f, 0.3f)).Components.Add(new AmmoComponent());
             Game.Program.SceneInterface.Update(Tick);
             player.itemTracker.getItem(ItemTypes.Rifle).ammo = 10;
             player.itemTracker.getItem(ItemTypes.Pistol).ammo = 240;
@@ -273,15 +274,18 @@ namespace AvatarHollow.Tests
             Assert.Equal(10 + 220 / 3, player.itemTracker.getItem(ItemTypes.Rifle).ammo);
             Assert.Equal(250, player.itemTracker.getItem(ItemTypes.Pistol).ammo);
             Step(player);
-            ItemHint hint = Assert.Single(player.itemHints);
+            ItemHint hint = Assert.Single(player.itemHints, h => h.isInAcquireRange);
             Assert.Equal("Empty Ammo Box", hint.name);
-            Assert.True(hint.isInAcquireRange);
+            Assert.Equal(101, hint.position.Z);
+            ItemHint far = Assert.Single(player.itemHints, h => !h.isInAcquireRange);
+            Assert.Equal("Ammo Box", far.name);
+            Assert.Equal(110, far.position.Z);
             Assert.Equal(10 + 220 / 3, player.itemTracker.getItem(ItemTypes.Rifle).ammo);
 
             new AmmoManager().Update(new GameTime(TimeSpan.FromSeconds(240)));
             Assert.False(ammo.isEmpty);
             Step(player);
-            Assert.Equal("Ammo Box", player.itemHints.Single().name);
+            Assert.All(player.itemHints, h => Assert.Equal("Ammo Box", h.name));
         }
 
         [Fact]
