@@ -35,8 +35,8 @@ namespace GameLibrary
 
         public void Hit(float health)
         {
-            // A health of exactly zero does not count as dead; only a negative value does.
-            playerDead = health < 0;
+            // Player.Hit clamps health at zero, so zero is dead.
+            playerDead = health <= 0;
             hitTween.Reset();
         }
         Vector2 POS_DEBUG = new Vector2(80, 80);

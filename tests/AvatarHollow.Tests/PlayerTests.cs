@@ -296,12 +296,16 @@ namespace AvatarHollow.Tests
             screen.notifications.notifications.Clear();
             player.Hit(28);
             Assert.Equal(100, player.health);
+            player.HUD.Draw(new GameTime(TimeSpan.FromSeconds(1)));
+            Assert.True(HitFlash(player).IsComplete(), "a hit's red flash fades");
 
             player.Hit(200);
             Assert.Equal(0, player.health);
             Assert.True(player.isDead);
             Assert.Equal(AnimationType.Faint, player.currentAnimationType);
             Assert.Equal(Game.Gamertag + " has fallen!", screen.notifications.notifications.Single().message.ToString());
+            player.HUD.Draw(new GameTime(TimeSpan.FromSeconds(1)));
+            Assert.False(HitFlash(player).IsComplete(), "at death the flash is held");
 
             Game.Platform.Frame(); // the death camera sinks
             Assert.True(player.cameraReference.Y < 0);
@@ -311,6 +315,12 @@ namespace AvatarHollow.Tests
             Assert.False(player.isDead);
             Assert.Equal(Player.MaxHealth, player.health);
             Assert.Equal(0, player.cameraReference.Y);
+            Assert.True(HitFlash(player).IsComplete());
+        }
+
+        private static GameLibrary.Axe.Tween HitFlash(Player player)
+        {
+            return (GameLibrary.Axe.Tween)typeof(HudRenderer).GetField("hitTween", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(player.HUD);
         }
     }
 }
