@@ -220,14 +220,16 @@ namespace GameLibrary
         }
 
         /// <summary>
-        /// Safe to call when no session exists; networkSession is always null afterwards.
+        /// Safe to call when no session exists; networkSession is always null afterwards. Leaving a
+        /// session leaves only the local player in players.
         /// </summary>
         public void endSession()
         {
             if (networkSession != null)
             {
                 networkSession.Dispose();
-              
+                players.Clear();
+                players[player.gamer.Gamertag] = player;
             }
             networkSession = null;
         }

@@ -100,9 +100,10 @@ namespace GameLibrary
             }
             catch (Exception)
             {
-                // Any failure, from the join, a missing property or a bad cast, ends up here and
-                // turns off OnlineGame.
+                // Any failure, from the join, a missing property or a bad cast, ends up here,
+                // leaves any joined session and turns off OnlineGame.
                 messageScreen = new OkScreen("Unable to join game.", Fonts.Orion24, 0);
+                BaseGameProgram.Instance.endSession();
                 BaseGameProgram.Instance.OnlineGame = false;
                 if (!ScreenManager.GetScreens().Contains(messageScreen))
                 {

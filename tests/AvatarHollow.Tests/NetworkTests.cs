@@ -281,8 +281,11 @@ namespace AvatarHollow.Tests
                     .Single(s => s.HostGamertag == Game.Gamertag));
                 bool ended = false;
                 second.SessionEnded += (s, e) => ended = true;
+                Game.Platform.Frame();
+                Assert.True(Game.Program.players.ContainsKey(RemoteTag));
                 Game.ToMainMenu(); // quitting the online game ends the hosted session
                 Assert.Null(Game.Program.networkSession);
+                Assert.Equal(new[] { Game.Gamertag }, Game.Program.players.Keys);
                 second.Update();
                 Assert.True(ended);
             }
@@ -403,6 +406,9 @@ namespace AvatarHollow.Tests
                 Game.Press(Keys.Enter);
                 Assert.Equal("Unable to join game.", Message(Game.Top));
                 Assert.False(Game.Program.OnlineGame);
+                Assert.Null(Game.Program.networkSession);
+                if (failure == "seed gone")
+                    Assert.Equal(1, Assert.Single(NetworkSession.Find(NetworkSessionType.PlayerMatch, new[] { new SignedInGamer(RemoteTag, PlayerIndex.Two) }, null)).CurrentGamerCount);
             }
             finally
             {
