@@ -48,7 +48,6 @@ namespace GameLibrary {
         public bool avatarRequested = false;
         public bool isRemote = true;
         public List<ItemHint> itemHints = new List<ItemHint>();
-        public ItemHint itemHintPool = new ItemHint();
 
         public static Random rnd = new Random();
 

@@ -156,17 +156,13 @@ namespace GameLibrary
             }
         }
         /// <summary>
-        /// After the session ends, players is reset so it holds only the local player. The
+        /// After the session ends, endSession resets players so it holds only the local player. The
         /// notification carries no name.
         /// </summary>
         void SessionEndedEventHandler(object sender, NetworkSessionEndedEventArgs e)
         {
 
             BaseGameProgram.Instance.endSession();
-            
-            BaseGameProgram.Instance.players.Clear();
-            // add local player only
-            BaseGameProgram.Instance.players[BaseGameProgram.Instance.player.gamer.Gamertag] = BaseGameProgram.Instance.player;
 
             if (BaseGameProgram.Instance.mainGameScreen != null)
             {

@@ -132,8 +132,6 @@ namespace AvatarHollow.Tests
                 remote?.Dispose();
             Game.Program.endSession();
             Game.Program.OnlineGame = false;
-            foreach (string tag in Game.Program.players.Keys.Where(t => t != Game.Gamertag).ToList())
-                Game.Program.players.Remove(tag);
             Guide.SimulateTrialMode = true;
             Game.ToMainMenu();
         }
