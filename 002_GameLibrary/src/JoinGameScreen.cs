@@ -216,7 +216,7 @@ namespace GameLibrary
             sessionSelect.Draw(gameTime);
 
             sb.Begin();
-            Fonts.DrawCenteredTextOutline(sb, Fonts.ClearFont24, "Next Search:", timerPosition, Color.Black, 1, 3.0f);
+            Fonts.DrawCenteredTextOutline(sb, Fonts.Orion18, "Next Search:", timerPosition, Color.Black, 1, 3.0f);
             Fonts.DrawCenteredText(sb, Fonts.Orion18, "Next Search:", timerPosition, Color.White, 1);
             // The outline goes first, then the white text on top at the same spot.
             Fonts.DrawCenteredTextOutline(sb, Fonts.Orion18, countdown + "", timerTimePosition, Color.Black, 1, 3.0f);

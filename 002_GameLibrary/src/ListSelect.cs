@@ -70,7 +70,7 @@ namespace GameLibrary
             {
                 this.items = value;
                 // Refresh is the only place clipRectangle and selectedOverSource get their size,
-                // so it runs on every assignment of Items.
+                // and it keeps index inside a shorter list, so it runs on every assignment of Items.
                 Refresh();
             }
         }
@@ -130,6 +130,8 @@ namespace GameLibrary
             clipRectangle = new Rectangle(0, 0, width, (int)(LIST_ITEM_HEIGHT) * displayCount);
 
             selectedOverSource = new Rectangle(0, 0, width, LIST_ITEM_HEIGHT);
+
+            index = Math.Max(0, Math.Min(index, items.Count - 1));
         }
 
         public void LoadContent()
@@ -180,11 +182,10 @@ namespace GameLibrary
         public void Draw(GameTime gameTime)
         {
             spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
-            // The rectangles follow position every frame, so moving the list needs no Refresh.
+            // The clip rectangle follows position every frame, so moving the list needs no
+            // Refresh. The highlight's source stays at the texture's origin.
             clipRectangle.X = (int)position.X;
             clipRectangle.Y = (int)position.Y;
-            selectedOverSource.X = (int)position.X;
-            selectedOverSource.Y = (int)position.Y;
 
             // draw selected item box
             spriteBatch.Draw(selectedOver, position, Vector2.One, 0, Vector2.Zero, Colors.OrangeRed, 1f, selectedOverSource, false);

@@ -204,7 +204,7 @@ namespace GameLibrary
                 }
                 // Type bytes are compared against both GAME_NETMESSAGE and SYSTEM_NETMESSAGE, so
                 // the two sets must not share values.
-                if (packetType == (byte)GAME_NETMESSAGE.FRAG)
+                if (packetType == (byte)GAME_NETMESSAGE.FRAG && BaseGameProgram.Instance.mainGameScreen != null)
                 {
                     BaseGameProgram.Instance.mainGameScreen.notifications.AddNotification(NotifyType.FRAG, sender.Gamertag);
                 }

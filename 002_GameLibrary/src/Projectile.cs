@@ -131,11 +131,11 @@ namespace GameLibrary
                             IsCompleted = true;
                         }
 
-                        // Remote players only stop the shot; damage is not applied locally, only
-                        // the local player's Hit is called.
+                        // Remote players other than the shooter only stop the shot; damage is not
+                        // applied locally, only the local player's Hit is called.
                         foreach (Player pl in BaseGameProgram.Instance.players.Values)
                         {
-                            if (pl.isRemote && pl.collisionBounds.Intersects(bounds))
+                            if (pl.isRemote && pl.id != playerId && pl.collisionBounds.Intersects(bounds))
                             {
                                 IsCompleted = true;
                             }

@@ -73,12 +73,12 @@ namespace AvatarHollow.Tests
             return remote;
         }
 
-        private static NetworkSession HostAsRemote(int? mode, int? seed)
+        private static NetworkSession HostAsRemote(int? mode, int? seed, string gamertag = RemoteTag)
         {
             var props = new NetworkSessionProperties();
             props[0] = mode;
             props[1] = seed;
-            return NetworkSession.Create(NetworkSessionType.PlayerMatch, new[] { new SignedInGamer(RemoteTag, PlayerIndex.Two) }, 16, 0, props);
+            return NetworkSession.Create(NetworkSessionType.PlayerMatch, new[] { new SignedInGamer(gamertag, PlayerIndex.Two) }, 16, 0, props);
         }
 
         private static void Send(NetworkSession remote, params byte[] bytes)
@@ -89,18 +89,18 @@ namespace AvatarHollow.Tests
             remote.LocalGamers[0].SendData(writer, SendDataOptions.ReliableInOrder);
         }
 
-        private static void SendTransform(NetworkSession remote, XnaVector3 position, bool fragged)
+        private static void SendTransform(NetworkSession remote, XnaVector3 position, bool fragged, AnimationType animation = AnimationType.Idle, float yaw = 1.5f)
         {
             var writer = new PacketWriter();
             writer.Write((byte)GAME_NETMESSAGE.TRANSFORM);
-            writer.Write(1.5f);                   // yaw
+            writer.Write(yaw);
             writer.Write(0f);                     // pitch
             writer.Write(position);
             writer.Write(XnaVector3.Zero);        // velocity
             writer.Write(fragged);
             writer.Write(fragged ? 0 : 100);      // health
             writer.Write((byte)ItemTypes.Pistol);
-            writer.Write((byte)AnimationType.Idle);
+            writer.Write((byte)animation);
             remote.LocalGamers[0].SendData(writer, SendDataOptions.InOrder);
         }
 
@@ -195,7 +195,7 @@ namespace AvatarHollow.Tests
         }
 
         [Fact]
-        public void RemoteTransformsMoveTheirPlayerAndAFraggedFlagMakesItFaint()
+        public void RemoteTransformsMoveTheirPlayerFireItsShotsAndAFraggedFlagMakesItFaint()
         {
             NetworkSession remote = null;
             try
@@ -213,6 +213,21 @@ namespace AvatarHollow.Tests
                 Assert.Equal(ItemTypes.Pistol, other.currentItem);
                 Assert.Equal(AnimationType.Idle, other.currentAnimationType);
                 Assert.False(other.fragged);
+
+                // The shot starts inside its shooter's box and, turned this way, still touches it
+                // after its first step; it flies on all the same. A joiner fires once its faint
+                // tween, running from the join, has ended, and a shot takes its first step in the
+                // frame after the one that fires it.
+                SendTransform(remote, new XnaVector3(10, 2, 20), false, AnimationType.Idle, 2.4f);
+                Game.Platform.Frame(5);
+                List<Projectile> projectiles = Game.Program.mainGameScreen.projectileManager.projectileList;
+                int count = projectiles.Count;
+                SendTransform(remote, new XnaVector3(10, 2, 20), false, AnimationType.ShootPistol, 2.4f);
+                Game.Platform.Frame();
+                Game.Platform.Frame();
+                Projectile shot = Assert.Single(projectiles.Skip(count));
+                Assert.Equal(other.id, shot.playerId);
+                Assert.False(shot.IsCompleted);
 
                 SendTransform(remote, new XnaVector3(10, 2, 20), true);
                 Game.Platform.Frame();
@@ -359,9 +374,9 @@ namespace AvatarHollow.Tests
         }
 
         [Fact]
-        public void WithNoSessionTheListSaysSoOkDoesNothingAndItRefreshesEveryTenSeconds()
+        public void WithNoSessionTheListSaysSoOkDoesNothingAndItRefreshesEveryTenSecondsKeepingTheSelectionInTheList()
         {
-            NetworkSession remote = null;
+            NetworkSession remote = null, later = null;
             try
             {
                 OpenOnlineGame();
@@ -377,10 +392,25 @@ namespace AvatarHollow.Tests
                 Assert.Equal("No games available.", Assert.Single(SessionList()).Name);
                 Game.Platform.Frame(0.5);
                 Assert.StartsWith(RemoteTag, Assert.Single(SessionList()).Name);
+
+                // The second session is chosen, then closes before the next refresh: Ok joins the
+                // one left.
+                later = HostAsRemote(1, 5, "Later");
+                for (int i = 0; i < 21; i++)
+                    Game.Platform.Frame(0.5);
+                Assert.Equal(2, SessionList().Count);
+                Game.Press(Keys.Down);
+                later.Dispose();
+                for (int i = 0; i < 21; i++)
+                    Game.Platform.Frame(0.5);
+                Assert.Single(SessionList());
+                Game.Press(Keys.Enter);
+                Assert.True(Game.Program.OnlineGame);
+                Assert.Equal(123456789, BaseGameProgram.RandomSeed);
             }
             finally
             {
-                Cleanup(remote);
+                Cleanup(remote, later);
             }
         }
 
