@@ -33,7 +33,7 @@ namespace GameLibrary
 
         SplashScreenGameScreen splashScreenGameScreen;
 
-        public bool GameIsActive = false;
+        public bool GameIsActive = true;
 
         public bool OnlineGame = false;
 
@@ -107,14 +107,14 @@ namespace GameLibrary
         }
 
         /// <summary>
-        /// Only the controlling player's sign-out drops back to the start screen; other sign-outs
-        /// leave the gamers entry in place.
+        /// Every sign-out drops the gamers entry; only the controlling player's sign-out drops back
+        /// to the start screen.
         /// </summary>
         void SignedOutGamerEvent(object sender, Microsoft.Xna.Framework.GamerServices.SignedOutEventArgs e)
         {
+            gamers.Remove(e.Gamer.Gamertag);
             if (e.Gamer.PlayerIndex == UI_InputManager.controllingPlayer)
             {
-                gamers.Remove(e.Gamer.Gamertag);
                 ResetToStartScreen();
             }
         }

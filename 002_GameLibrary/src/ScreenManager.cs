@@ -156,8 +156,8 @@ namespace GameLibrary {
 
 
 			// Input is only offered while the game is active, and then only to the first active
-			// screen found.
-			bool	active	= BaseGameProgram.Instance.GameIsActive;
+			// screen found: active here means another screen, or the inactive game, has the focus.
+			bool	active	= !BaseGameProgram.Instance.GameIsActive;
 			bool	covered	= false;
 
 			// Loop as long as there are screens waiting to be updated.

@@ -25,6 +25,18 @@ namespace AvatarHollow.Tests
             Game.Press(Keys.Right);
             Assert.Equal("Online Game ", Game.SelectedEntry().Text);
 
+            // An inactive game offers no screen its input.
+            Game.Program.GameIsActive = false;
+            try
+            {
+                Game.Press(Keys.Down);
+                Assert.Equal("Online Game ", Game.SelectedEntry().Text);
+            }
+            finally
+            {
+                Game.Program.GameIsActive = true;
+            }
+
             Game.Choose("Credits");
             Assert.IsType<CreditScreen>(Game.Top);
             Assert.Contains(Game.Program.AudioManager.Playing, i => i.Audio == GameAudio.MenuSelect);
@@ -156,7 +168,7 @@ namespace AvatarHollow.Tests
             {
                 GamerServicesDispatcher.SignOut(other);
                 Assert.Equal(MainMenuState.MainMenu, Game.Menu.mainMenuState);
-                Assert.True(Game.Program.gamers.ContainsKey(other.Gamertag));
+                Assert.False(Game.Program.gamers.ContainsKey(other.Gamertag));
 
                 GamerServicesDispatcher.SignOut(gamer);
                 Assert.Equal(MainMenuState.PressStart, Game.Menu.mainMenuState);
