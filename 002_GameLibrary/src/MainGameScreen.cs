@@ -312,15 +312,14 @@ namespace GameLibrary
             }
 
 
-            // the camera in the editor and the player camera are separate.
-            if (!inEditor)
+            // the camera in the editor and the player camera are separate. The free camera needs
+            // inputHelper, so before OnPlayerInitialized the editor sees through the player's.
+            if (!inEditor || inputHelper == null)
             {
                 view = BaseGameProgram.Instance.player.GetCharacterControllerView();
             }
             else
             {
-                // The free camera in the editor needs inputHelper; before OnPlayerInitialized it
-                // is still null.
                 view = inputHelper.GetFreeCameraView(gameTime);
             }
         }

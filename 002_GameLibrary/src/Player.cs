@@ -341,7 +341,8 @@ namespace GameLibrary {
 
             // Same sliding fallback as the local Update: full move first, then Z, then X.
             if (TryToMoveTo(this.Velocity, gameTime)) { }
-            else if (TryToMoveTo(new Vector3(0, 0, this.Velocity.Z), gameTime)) {
+            else {
+                TryToMoveTo(new Vector3(0, 0, this.Velocity.Z), gameTime);
                 TryToMoveTo(new Vector3(this.Velocity.X, 0, 0), gameTime);
             }
 
@@ -436,7 +437,8 @@ namespace GameLibrary {
 
             //XZ plane hit detection...
             if (TryToMoveTo(this.Velocity, gameTime)) { }
-            else if (TryToMoveTo(new Vector3(0, 0, this.Velocity.Z), gameTime)) {
+            else {
+                TryToMoveTo(new Vector3(0, 0, this.Velocity.Z), gameTime);
                 TryToMoveTo(new Vector3(this.Velocity.X, 0, 0), gameTime);
             }
 

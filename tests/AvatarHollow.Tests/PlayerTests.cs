@@ -124,6 +124,11 @@ namespace AvatarHollow.Tests
             input.MoveAmount = new Vector2(0, 1);
             Step(player, 5);
             Assert.Equal(100f, player.Position.Z);
+            input.MoveAmount = new Vector2(1, 1);
+            Step(player, 5);
+            Assert.Equal(100f, player.Position.Z);
+            Assert.True(player.Position.X > 100, "a diagonal step slides along the wall");
+            player.Position = new Vector3(100, 0, 100);
 
             var other = new Player();
             other.collisionBounds = new BoundingBox(new Vector3(101.5f, 0, 99), new Vector3(102.5f, 1, 101));
