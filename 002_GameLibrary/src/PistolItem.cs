@@ -88,7 +88,7 @@ namespace GameLibrary
                 Vector2.One,
                 randomFlashRotation,
                 Vector2.Zero,
-                Color.White,
+                muzzelFlashColor,
                 1f,
                 true,
                 false,

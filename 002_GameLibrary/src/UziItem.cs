@@ -83,7 +83,7 @@ namespace GameLibrary
 
                 // A random angle in [0, Pi) each frame makes consecutive flashes look different.
                 float rotation = (float)(rnd.NextDouble() * Math.PI);
-                spriteBatch.Draw(AssetLibrary.MuzzelFlash, Vector2.Zero, Vector2.One, rotation, Vector2.Zero, Color.White, 1.0f, true);
+                spriteBatch.Draw(AssetLibrary.MuzzelFlash, Vector2.Zero, Vector2.One, rotation, Vector2.Zero, muzzelFlashColor, 1.0f, true);
                 spriteBatch.End(worldMatrix * view * projection);
             }
         }

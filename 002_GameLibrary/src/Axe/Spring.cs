@@ -25,9 +25,7 @@ namespace GameLibrary.Axe
         
         public void Update(GameTime gameTime)
         {
-            // Uses only the milliseconds part of the elapsed time, so a frame of a second or more
-            // loses its whole seconds.
-            float time = gameTime.ElapsedGameTime.Milliseconds * 0.001f;
+            float time = (float)gameTime.ElapsedGameTime.TotalSeconds;
             // Semi-implicit Euler: velocity is updated first and the new velocity moves the
             // position. At default values, position 1, velocity 0 and 16 ms give velocity -0.16
             // and position 0.99744.

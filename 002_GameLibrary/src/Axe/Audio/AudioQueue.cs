@@ -36,9 +36,8 @@ namespace GameLibrary.Axe.Audio
                 // shuffle
                 for (int i = 0; i < audio.Length; i++)
                 {
-                    // Swaps with any slot, not just later ones, so some orders come up more often
-                    // than others.
-                    int j = random.Next(audio.Length);
+                    // Swaps only with this slot or a later one, so every order is equally likely.
+                    int j = random.Next(i, audio.Length);
                     int p = pointers[i];
                     pointers[i] = pointers[j];
                     pointers[j] = p;
