@@ -42,7 +42,7 @@ namespace AvatarHollow.Tests
         // Job 23: avatar animation
 
         [Fact]
-        public void TheLocalPlayersDeathClipLoopsWhileTheGameRuns()
+        public void TheLocalPlayersDeathClipHoldsItsLastPoseWhileTheGameRuns()
         {
             Player player = Game.StartOffline();
             Dictionary<int, IAvatarAnimation> animations = ((AvatarPlayer)player).getAnimations();
@@ -56,7 +56,7 @@ namespace AvatarHollow.Tests
                     Game.Platform.Frame(0.25);
 
                 Assert.Equal(AnimationType.Faint, player.currentAnimationType);
-                Assert.Equal(TimeSpan.FromSeconds(0.25), faint.CurrentPosition);
+                Assert.Equal(TimeSpan.FromSeconds(1), faint.CurrentPosition);
             }
             finally
             {

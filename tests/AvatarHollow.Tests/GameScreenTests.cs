@@ -75,6 +75,9 @@ namespace AvatarHollow.Tests
         {
             var area = new EnemyPackAreaComponent();
             PlayerTests.Submit(new Vector3(100, 0, -100), Vector3.Zero).Components.Add(area);
+            var raised = new EnemyPackAreaComponent();
+            PlayerTests.Submit(new Vector3(-100, 0, -100), Vector3.Zero).Components.Add(raised);
+            PlayerTests.Submit(new Vector3(-100, 1.5f, -100), new Vector3(10, 0.5f, 10)); // ground two units up
             Game.Program.SceneInterface.Update(Seconds(0));
 
             Player player = Game.StartOffline();
@@ -85,6 +88,8 @@ namespace AvatarHollow.Tests
             Assert.All(layout, p => Assert.True(area.detectArea.Intersects(new BoundingBox(p, p))));
             Assert.All(area.enemies, e => Assert.True(e.collisionBounds.Intersects(new BoundingBox(e.Position, e.Position))
                 && e.awareBox.Intersects(new BoundingBox(e.Position, e.Position)), "a frozen nomad's boxes stand where it stands"));
+            Assert.NotEmpty(raised.enemies);
+            Assert.All(raised.enemies, e => Assert.Equal(2f, e.Position.Y));
             enemies.GeneratePacks();
             Assert.Equal(layout, area.enemies.Select(e => e.Position).ToArray());
 

@@ -58,11 +58,12 @@ namespace AvatarHollow_Xbox360Release
 				// Bounds are truncated to whole units and the max is exclusive, e.g. X range
 				// 10..15 yields 10 to 14.
 				nomad.Position = new Vector3(rnd.Next(minXRange, maxXRange), 0, rnd.Next(minZRange, maxZRange));
-				// The ray runs from Y = 0 down to Y = -8, so only ground lying in that band sets
-				// the height.
-				BaseGameProgram.Instance.SceneInterface.CollisionManager.RayCast(nomad.Position, nomad.Position - gravityRay, ref firstYHit);
+				// The ray runs from Y = 8 down to Y = -8, so only ground lying in that band sets
+				// the height; with no ground hit the nomad stays at Y = 0.
+				BaseGameProgram.Instance.SceneInterface.CollisionManager.RayCast(nomad.Position + gravityRay, nomad.Position - gravityRay, ref firstYHit);
 
-				nomad.Position.Y = firstYHit.ContactPoint.Y;
+				if (firstYHit.ContactObject != null)
+					nomad.Position.Y = firstYHit.ContactPoint.Y;
 				nomad.PlaceBounds();
 				enemyPackArea.enemies.Add(nomad);
 			}

@@ -64,8 +64,8 @@ namespace AvatarHollow_Xbox360Release
 		public override void UpdateRemote(GameTime gameTime)
 		{
 			base.UpdateRemote(gameTime);
-			// Remote players loop only walking and idle; local players, in Update, loop only the
-			// death animation.
+			// Remote players, and local players in Update, loop only walking and idle; every other
+			// clip, the death included, holds its last pose.
 			bool flag = currentAnimationType == AnimationType.RunningGeneric || currentAnimationType == AnimationType.Idle;
 				animations[(int)currentAnimationType].Update(gameTime.ElapsedGameTime, flag);
 		}	
@@ -74,7 +74,7 @@ namespace AvatarHollow_Xbox360Release
 		public override void Update(GameTime gameTime)
 		{
 			base.Update(gameTime);
-			bool flag = currentAnimationType == AnimationType.Faint;
+			bool flag = currentAnimationType == AnimationType.WeaponWalking || currentAnimationType == AnimationType.Idle;
 			animations[(int)currentAnimationType].Update(gameTime.ElapsedGameTime, flag);
 		}	
     	
@@ -114,12 +114,10 @@ namespace AvatarHollow_Xbox360Release
 				avatarRenderer.World = worldXNA;
 				avatarRenderer.Projection = projectionXNA;
 				avatarRenderer.View = viewXNA;
-				// The light values are assigned after Draw, so each frame renders with the
-				// previous frame's lighting.
-				avatarRenderer.Draw(animations[(int)currentAnimationType]);
 				avatarRenderer.AmbientLightColor = xnaAmbientColor;
 				avatarRenderer.LightColor = xnaDiffuseColor;
 				avatarRenderer.LightDirection = xnaLightDirection;
+				avatarRenderer.Draw(animations[(int)currentAnimationType]);
 				// Bones are recomputed after drawing so the item renderer uses this frame's pose.
 				BonesToWorldSpace();
 			}
@@ -219,7 +217,8 @@ namespace AvatarHollow_Xbox360Release
 				profile = (result.AsyncState as Gamer).EndGetProfile(result);
 				// The gamer picture is decoded through the native XNA device, then copied into a
 				// SunBurn texture.
-				Microsoft.Xna.Framework.Graphics.Texture2D texture = Microsoft.Xna.Framework.Graphics.Texture2D.FromStream( device, profile.GetGamerPicture() );
+				using System.IO.Stream picture = profile.GetGamerPicture();
+				using Microsoft.Xna.Framework.Graphics.Texture2D texture = Microsoft.Xna.Framework.Graphics.Texture2D.FromStream( device, picture );
 				profileImage = Platform.Instance.GraphicsDevice.CreateTexture2D(texture.Width, texture.Height, false, false, BraveTo.SunBurn.Framework.Graphics.Textures.SurfaceFormat.Color, true);
 				int numPixels = texture.Width * texture.Height;
 				Microsoft.Xna.Framework.Color[] colors = new Microsoft.Xna.Framework.Color[numPixels];
