@@ -40,10 +40,10 @@ namespace AvatarHollow.Tests
             Game.Choose("Online Game ");
         }
 
-        private static void Frames(int count)
+        private static void Frames(int count, double seconds = 1.0 / 60)
         {
             for (int i = 0; i < count; i++)
-                Game.Platform.Frame();
+                Game.Platform.Frame(seconds);
         }
 
         private static List<ListItem> SessionList()
@@ -387,8 +387,7 @@ namespace AvatarHollow.Tests
                 Assert.False(Game.Program.OnlineGame);
 
                 remote = HostAsRemote(1, 123456789);
-                for (int i = 0; i < 19; i++)
-                    Game.Platform.Frame(0.5); // 9.5 s, plus the two frames of the presses
+                Frames(19, 0.5); // 9.5 s, plus the two frames of the presses
                 Assert.Equal("No games available.", Assert.Single(SessionList()).Name);
                 Game.Platform.Frame(0.5);
                 Assert.StartsWith(RemoteTag, Assert.Single(SessionList()).Name);
@@ -396,13 +395,11 @@ namespace AvatarHollow.Tests
                 // The second session is chosen, then closes before the next refresh: Ok joins the
                 // one left.
                 later = HostAsRemote(1, 5, "Later");
-                for (int i = 0; i < 21; i++)
-                    Game.Platform.Frame(0.5);
+                Frames(21, 0.5);
                 Assert.Equal(2, SessionList().Count);
                 Game.Press(Keys.Down);
                 later.Dispose();
-                for (int i = 0; i < 21; i++)
-                    Game.Platform.Frame(0.5);
+                Frames(21, 0.5);
                 Assert.Single(SessionList());
                 Game.Press(Keys.Enter);
                 Assert.True(Game.Program.OnlineGame);
