@@ -213,12 +213,13 @@ namespace GameLibrary
                     {
                         AudioManager.Play(GameAudio.MenuSelect, 4);
 
-                        // An unsigned player gets the sign-in popup and the state stays
-                        // PressStart, so another press can retry.
+                        // An unsigned player gets one sign-in popup and the state stays
+                        // PressStart, so another press can retry; no later pad is tried this frame.
                         if (!index.IsSignedInToLIVE())
                         {
                             //PopUp to Notify User to Sign In.
                             this.ScreenManager.AddScreen(ScreenConstants.screenMap[Screens.GamerRequiredOkScreen]);
+                            break;
                         }
                         else
                         {
