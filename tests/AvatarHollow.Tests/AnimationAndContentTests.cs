@@ -16,8 +16,8 @@ using Player = GameLibrary.Player;
 namespace AvatarHollow.Tests
 {
     /// <summary>
-    /// Job 23: avatar clips play, loop and hold as the code says; bones to world space; the eye
-    /// follows bone 14. Job 24: the content readers in 003 and SkinnedModel.
+    /// Avatar clips play, loop and hold as the code says; bones to world space; the eye follows
+    /// bone 14. Then the content readers in AvatarHollow and SkinnedModel.
     /// </summary>
     public class AnimationAndContentTests : IDisposable
     {
@@ -39,7 +39,7 @@ namespace AvatarHollow.Tests
         private static CustomAvatarAnimationPlayer Clip(double seconds, params AvatarKeyFrame[] keyframes) =>
             new CustomAvatarAnimationPlayer("test", TimeSpan.FromSeconds(seconds), keyframes.ToList(), null);
 
-        // Job 23: avatar animation
+        // Avatar animation
 
         [Fact]
         public void TheLocalPlayersDeathClipHoldsItsLastPoseWhileTheGameRuns()
@@ -199,7 +199,7 @@ namespace AvatarHollow.Tests
         private static void AssertNear(Vector3 expected, Vector3 actual) =>
             Assert.True(Vector3.Distance(expected, actual) < 1e-4f, "expected " + expected + ", got " + actual);
 
-        // Job 24: content readers
+        // Content readers
 
         private void WriteFile(string name, Action<BinaryWriter> write)
         {

@@ -13,8 +13,8 @@ using Xunit;
 namespace AvatarHollow.Tests
 {
     /// <summary>
-    /// Job 22: sounds played by category, 3D sounds by distance, footsteps through the queue and
-    /// its repeat limit. Job 25: the easing library in GameLibrary.Axe.
+    /// Sounds played by category, 3D sounds by distance, footsteps through the queue and its
+    /// repeat limit. Then the easing library in GameLibrary.Axe.
     /// </summary>
     public class AudioAndEasingTests
     {
@@ -176,7 +176,7 @@ namespace AvatarHollow.Tests
             Assert.Throws<DivideByZeroException>(() => new AudioQueue().GetAudio());
         }
 
-        // Job 25: easing library
+        // Easing library
 
         private static readonly Dictionary<string, EasingType> Types = new Dictionary<string, EasingType>
         {

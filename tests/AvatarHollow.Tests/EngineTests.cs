@@ -21,7 +21,7 @@ namespace AvatarHollow.Tests
         }
 
         [Fact]
-        public void TheEnginePiecesOf001ArePartOfTheEngine()
+        public void TheNineEngineFilesArePartOfTheEngine()
         {
             Assert.NotNull(Game.Program.mainGameScreen.sceneInterface);
             Assert.False(SunBurnEditorClient.Instance.EditorOpen);
