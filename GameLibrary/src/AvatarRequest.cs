@@ -15,12 +15,12 @@ namespace GameLibrary
         }
 
         /// <summary>
-        /// The leading byte 1 is the message tag the reader matches before it reads the avatar
-        /// description bytes.
+        /// The leading AVATAR_RESPONSE byte is the message tag the reader matches before it reads
+        /// the avatar description bytes.
         /// </summary>
         public override void writeResponse(LocalNetworkGamer gamer, PacketWriter packetWriter)
         {
-            packetWriter.Write((byte)1);
+            packetWriter.Write((byte)SYSTEM_NETMESSAGE.AVATAR_RESPONSE);
             packetWriter.Write(BaseGameProgram.Instance.player.avatarDescription.Description);
             // Sent reliable and in order only to the requester, not the whole session.
             gamer.SendData(packetWriter, SendDataOptions.ReliableInOrder, requester);

@@ -77,7 +77,7 @@ namespace GameLibrary
             exposionBounds.Min = hitPosition + min;
             exposionBounds.Max = hitPosition + max;
             base.OnHit( hitPosition );
-            GameLibrary.Axe.Audio.AudioManager.Play3d(BaseGameProgram.Instance.player.Position, hitPosition, GameAudio.Explosion, 2, false);
+            GameLibrary.Axe.Audio.AudioManager.Play3d(BaseGameProgram.Instance.player.Position, hitPosition, GameAudio.Explosion, GameAudio.Player, false);
         }
     }
 }

@@ -166,7 +166,7 @@ namespace GameLibrary
                 if (index < items.Count - 1)
                 {
                     index++;
-                    AudioManager.Play(GameAudio.MenuMove, 4);
+                    AudioManager.Play(GameAudio.MenuMove, GameAudio.Menu);
                 }
             }
             else
@@ -174,7 +174,7 @@ namespace GameLibrary
                 if (index > 0)
                 {
                     index--;
-                    AudioManager.Play(GameAudio.MenuMove, 4);
+                    AudioManager.Play(GameAudio.MenuMove, GameAudio.Menu);
                 }
             }
         }

@@ -211,7 +211,7 @@ namespace GameLibrary
                 {
                     if (GamePad.GetState(index).Buttons.Start == ButtonState.Pressed || UI_InputManager.IsKeyTriggered(Keys.Enter))
                     {
-                        AudioManager.Play(GameAudio.MenuSelect, 4);
+                        AudioManager.Play(GameAudio.MenuSelect, GameAudio.Menu);
 
                         // An unsigned player gets one sign-in popup and the state stays
                         // PressStart, so another press can retry; no later pad is tried this frame.
@@ -250,7 +250,7 @@ namespace GameLibrary
             // Up and left both move back, and the index wraps around: from 0 it goes to Count − 1.
             if (UI_InputManager.IsActionTriggered(UI_InputManager.Action.CursorUp) || UI_InputManager.IsActionTriggered(UI_InputManager.Action.CursorLeft))
             {
-                AudioManager.Play(GameAudio.MenuMove, 4);
+                AudioManager.Play(GameAudio.MenuMove, GameAudio.Menu);
                 selectedEntry--;
 
                 if (selectedEntry < 0)
@@ -262,7 +262,7 @@ namespace GameLibrary
             // Down and right both move forward, and the index wraps from the last entry back to 0.
             if (UI_InputManager.IsActionTriggered(UI_InputManager.Action.CursorDown) || UI_InputManager.IsActionTriggered(UI_InputManager.Action.CursorRight))
             {
-                AudioManager.Play(GameAudio.MenuMove, 4);
+                AudioManager.Play(GameAudio.MenuMove, GameAudio.Menu);
                 selectedEntry++;
 
                 if (selectedEntry >= MenuEntries.Count)
@@ -273,7 +273,7 @@ namespace GameLibrary
 
             if (UI_InputManager.IsActionTriggered(UI_InputManager.Action.Ok))
             {
-                AudioManager.Play(GameAudio.MenuSelect, 4);
+                AudioManager.Play(GameAudio.MenuSelect, GameAudio.Menu);
                 OnSelectEntry(selectedEntry);
             }
 

@@ -7,13 +7,13 @@ namespace GameLibrary
     public enum GAME_NETMESSAGE : byte
     {
         /// <summary>
-        /// A player's position and state (Constants.PLAYER_WORLD).
+        /// A player's position and state.
         /// </summary>
-        TRANSFORM = 3,
+        TRANSFORM = Constants.PLAYER_WORLD,
         /// <summary>
-        /// A player was fragged (Constants.PLAYER_FRAGGED).
+        /// A player was fragged.
         /// </summary>
-        FRAG = 0x46,
+        FRAG = Constants.PLAYER_FRAGGED,
     }
 
     /// <summary>
@@ -22,13 +22,12 @@ namespace GameLibrary
     public enum SYSTEM_NETMESSAGE : byte
     {
         /// <summary>
-        /// An avatar description sent back; AvatarRequest writes it as (byte)1
-        /// (Constants.AVATAR_DESC).
+        /// An avatar description sent back by AvatarRequest.
         /// </summary>
-        AVATAR_RESPONSE = 1,
+        AVATAR_RESPONSE = Constants.AVATAR_DESC,
         /// <summary>
-        /// Asks a gamer for its avatar description (Constants.AVATAR_REQUESTED).
+        /// Asks a gamer for its avatar description.
         /// </summary>
-        REQUEST_AVATAR = 2,
+        REQUEST_AVATAR = Constants.AVATAR_REQUESTED,
     }
 }

@@ -99,7 +99,7 @@ namespace GameLibrary
                 // when both buttons trigger.
                 if (UI_InputManager.IsGamePadATriggered() || UI_InputManager.IsKeyTriggered(Keys.A))
                 {
-                    AudioManager.Play( GameAudio.MenuSelect, 4 );
+                    AudioManager.Play( GameAudio.MenuSelect, GameAudio.Menu );
                     pauseMenuState = PauseMenuState.PauseMenu;
                       BaseGameProgram.Instance.ResetToMainMenu();
                 }
@@ -109,7 +109,7 @@ namespace GameLibrary
                 if (UI_InputManager.IsGamePadBTriggered() || UI_InputManager.IsKeyTriggered(Keys.B) ||
                 UI_InputManager.IsGamePadBackTriggered())
                 {
-                    AudioManager.Play( GameAudio.MenuSelect, 4 );
+                    AudioManager.Play( GameAudio.MenuSelect, GameAudio.Menu );
                     pauseMenuState = PauseMenuState.PauseMenu;
                 }
             }

@@ -286,7 +286,7 @@ namespace GameLibrary {
                     uninteruptableAnimations[(int)AnimationType.ShootPistol].Reset();
 
                     //Fire model gun action, run tween animation..
-                    AudioManager.Play3d(BaseGameProgram.Instance.player.Position, Position, GameAudio.PistolShot, 2, false);
+                    AudioManager.Play3d(BaseGameProgram.Instance.player.Position, Position, GameAudio.PistolShot, GameAudio.Player, false);
                     p = new Projectile();
                     p.Create(Position.X + EyeOffset.X, Position.Y + EyeOffset.Y, Position.Z + EyeOffset.Z, Direction.X + accuracyOffset.X, Direction.Y + accuracyOffset.Y, Direction.Z + accuracyOffset.Z, id);
                     BaseGameProgram.Instance.mainGameScreen.projectileManager.Add(p);
@@ -295,7 +295,7 @@ namespace GameLibrary {
                     this.PlayAnimation(AnimationType.ShootUzi);
                     uninteruptableAnimations[(int)AnimationType.ShootUzi].Reset();
 
-                    AudioManager.Play3d(BaseGameProgram.Instance.player.Position, Position, GameAudio.UziShot, 2, false);
+                    AudioManager.Play3d(BaseGameProgram.Instance.player.Position, Position, GameAudio.UziShot, GameAudio.Player, false);
                     p = new Projectile();
                     p.Create(Position.X + EyeOffset.X, Position.Y + EyeOffset.Y, Position.Z + EyeOffset.Z, Direction.X + accuracyOffset.X, Direction.Y + accuracyOffset.Y, Direction.Z + accuracyOffset.Z, id);
                     BaseGameProgram.Instance.mainGameScreen.projectileManager.Add(p);
@@ -304,7 +304,7 @@ namespace GameLibrary {
                     this.PlayAnimation(AnimationType.ShootRifle);
                     uninteruptableAnimations[(int)AnimationType.ShootRifle].Reset();
 
-                    AudioManager.Play3d(BaseGameProgram.Instance.player.Position, Position, GameAudio.RifleShot, 2, false);
+                    AudioManager.Play3d(BaseGameProgram.Instance.player.Position, Position, GameAudio.RifleShot, GameAudio.Player, false);
                     p = new Projectile();
                     p.Create(Position.X + EyeOffset.X, Position.Y + EyeOffset.Y, Position.Z + EyeOffset.Z, Direction.X + accuracyOffset.X, Direction.Y + accuracyOffset.Y, Direction.Z + accuracyOffset.Z, id);
                     BaseGameProgram.Instance.mainGameScreen.projectileManager.Add(p);
@@ -313,7 +313,7 @@ namespace GameLibrary {
                     this.PlayAnimation(AnimationType.ShootBazooka);
                     uninteruptableAnimations[(int)AnimationType.ShootBazooka].Reset();
 
-                    AudioManager.Play3d(BaseGameProgram.Instance.player.Position, Position, GameAudio.RocketShot, 2, false);
+                    AudioManager.Play3d(BaseGameProgram.Instance.player.Position, Position, GameAudio.RocketShot, GameAudio.Player, false);
                     r = new RocketProjectile();
                     r.Create(Position.X + EyeOffset.X, Position.Y + EyeOffset.Y, Position.Z + EyeOffset.Z, Direction.X, Direction.Y, Direction.Z, id);
                     BaseGameProgram.Instance.mainGameScreen.projectileManager.Add(r);
@@ -466,7 +466,7 @@ namespace GameLibrary {
             // allows the repeat.
             if (!isJumping && isWalking && BaseGameProgram.Instance.GameAudio.canPlay(RepeatableSounds.WalkingSound)) {
                 s = GameAudio.FootstepsQueue.GetAudio();
-                AudioManager.Play(s, 2);
+                AudioManager.Play(s, GameAudio.Player);
             }
 
 
@@ -592,7 +592,7 @@ namespace GameLibrary {
                         PlayAnimation(AnimationType.ShootPistol);
                         uninteruptableAnimations[(int)AnimationType.ShootPistol].Reset();
 
-                        AudioManager.Play(GameAudio.PistolShot, 2);
+                        AudioManager.Play(GameAudio.PistolShot, GameAudio.Player);
                         Projectile p1 = new Projectile();
                         p1.Create(Position.X + EyeOffset.X, Position.Y + EyeOffset.Y, Position.Z + EyeOffset.Z, Direction.X + accuracyOffset.X, Direction.Y + accuracyOffset.Y, Direction.Z + accuracyOffset.Z, id);
                         BaseGameProgram.Instance.mainGameScreen.projectileManager.Add(p1);
@@ -602,7 +602,7 @@ namespace GameLibrary {
                         PlayAnimation(AnimationType.ShootUzi);
                         uninteruptableAnimations[(int)AnimationType.ShootUzi].Reset();
 
-                        AudioManager.Play(GameAudio.UziShot, 2);
+                        AudioManager.Play(GameAudio.UziShot, GameAudio.Player);
                         Projectile p1 = new Projectile();
                         p1.Create(Position.X + EyeOffset.X, Position.Y + EyeOffset.Y, Position.Z + EyeOffset.Z, Direction.X + accuracyOffset.X, Direction.Y + accuracyOffset.Y, Direction.Z + accuracyOffset.Z, id);
                         BaseGameProgram.Instance.mainGameScreen.projectileManager.Add(p1);
@@ -612,7 +612,7 @@ namespace GameLibrary {
                         PlayAnimation(AnimationType.ShootRifle);
                         uninteruptableAnimations[(int)AnimationType.ShootRifle].Reset();
 
-                        AudioManager.Play(GameAudio.RifleShot, 2);
+                        AudioManager.Play(GameAudio.RifleShot, GameAudio.Player);
                         Projectile p1 = new Projectile();
                         p1.Create(Position.X + EyeOffset.X, Position.Y + EyeOffset.Y, Position.Z + EyeOffset.Z, Direction.X + accuracyOffset.X, Direction.Y + accuracyOffset.Y, Direction.Z + accuracyOffset.Z, id);
                         BaseGameProgram.Instance.mainGameScreen.projectileManager.Add(p1);
@@ -622,7 +622,7 @@ namespace GameLibrary {
                         PlayAnimation(AnimationType.ShootBazooka);
                         uninteruptableAnimations[(int)AnimationType.ShootBazooka].Reset();
 
-                        AudioManager.Play(GameAudio.RocketShot, 2);
+                        AudioManager.Play(GameAudio.RocketShot, GameAudio.Player);
                         RocketProjectile p = new RocketProjectile();
                         p.Create(Position.X + EyeOffset.X, Position.Y + EyeOffset.Y, Position.Z + EyeOffset.Z, Direction.X, Direction.Y, Direction.Z, id);
                         BaseGameProgram.Instance.mainGameScreen.projectileManager.Add(p);
@@ -632,12 +632,12 @@ namespace GameLibrary {
                         uninteruptableAnimations[(int)AnimationType.ThrowGrenade].Reset();
 
                         PlayAnimation(AnimationType.ThrowGrenade);
-                        AudioManager.Play(GameAudio.MeleeSwing, 2);
+                        AudioManager.Play(GameAudio.MeleeSwing, GameAudio.Player);
                         grenadeThrow = true;
                     }
                 }
                 else {
-                    AudioManager.Play(GameAudio.GunClick, 2);
+                    AudioManager.Play(GameAudio.GunClick, GameAudio.Player);
                     uninteruptableAnimations[(int)AnimationType.ShootPistol].Reset();
                 }
             }
@@ -836,7 +836,7 @@ namespace GameLibrary {
                             if (inputSources.Aquire) {
                                 itemTracker.AmmoAcquired();
                                 ammo.isEmpty = true;
-                                AudioManager.Play(GameAudio.GunClick, 2);
+                                AudioManager.Play(GameAudio.GunClick, GameAudio.Player);
                             }
                         }
                     }

@@ -268,7 +268,7 @@ namespace GameLibrary
                     {
                         p.fragged = true;
                         p.currentAnimationType = AnimationType.Faint;
-                        p.uninteruptableAnimations[1].Reset();
+                        p.uninteruptableAnimations[(int)AnimationType.Faint].Reset();
                     }
                     else
                     {
@@ -290,14 +290,14 @@ namespace GameLibrary
             Debug.WriteLine("Avatar readPlayerInfo starts");
             if (player.avatarDescription == null || player.avatarRenderer == null || !player.avatarDescription.IsValid)
             {
-                byte[] avatar = packetReader.ReadBytes(1021);
+                byte[] avatar = packetReader.ReadBytes(Constants.AVATAR_DESCRIPTION_LENGTH);
                 player.avatarDescription = new AvatarDescription(avatar);
                 player.avatarRenderer = new AvatarRenderer(player.avatarDescription);
                 Debug.WriteLine("Avatar readPlayerInfo complete");
             }
             else
             {
-                packetReader.ReadBytes(1021);
+                packetReader.ReadBytes(Constants.AVATAR_DESCRIPTION_LENGTH);
             }
         }
         public void Update(GameTime gameTime)
@@ -325,7 +325,7 @@ namespace GameLibrary
                     ReadIncomingPackets(gamer);
 
                     /* 10 packets per second (PPS) for main frequency, individual updates for sporadicc events*/
-                    if (posFreqCounter > 100)
+                    if (posFreqCounter > Constants.POSITION_SEND_FREQ)
                     {
                         // Resets to zero rather than subtracting 100, so any overshoot is lost. At
                         // 16 ms frames the counter passes 100 after 7 frames (112 ms), which is

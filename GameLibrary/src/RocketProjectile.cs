@@ -49,7 +49,7 @@ namespace GameLibrary
                 soundTween.Reset();
 
                 AudioManager.Play3d( BaseGameProgram.Instance.player.Position, Position, 
-                    GameAudio.RocketMotion, 2, false );
+                    GameAudio.RocketMotion, GameAudio.Player, false );
             }
         }
 

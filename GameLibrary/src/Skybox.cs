@@ -16,8 +16,8 @@ namespace GameLibrary {
 		public virtual void LoadContent(){
 			skybox			= BaseGameProgram.Instance.ContentDatabase.Load<Model>("Skybox/skybox");
 			// Translation is applied before the rotations, so the -5 Z offset is rotated too;
-			// -1.5707964 radians is -90 degrees about X.
-			skyboxWorld		= Matrix.CreateTranslation(new Vector3(0, 0, -5)) * Matrix.CreateRotationX(-1.5707964f) * Matrix.CreateRotationY(-2.670354f);
+			// the first rotation is -90 degrees about X.
+			skyboxWorld		= Matrix.CreateTranslation(new Vector3(0, 0, -5)) * Matrix.CreateRotationX(-MathHelper.PiOver2) * Matrix.CreateRotationY(-2.670354f);
 		}
 
 

@@ -176,7 +176,7 @@ namespace AvatarHollow.Tests
             // The root turns a quarter about Y and rises 1; bone 14 hangs off it, 1 ahead and 0.5 up.
             Matrix root = Matrix.CreateRotationY(MathHelper.PiOver2) * Matrix.CreateTranslation(0, 1, 0);
             animations[walking] = Clip(1.0, Key(0, 0, root), Key(14, 0, Matrix.CreateTranslation(0, 0.5f, 1)));
-            player.avatarRenderer = new AvatarRenderer(new AvatarDescription(new byte[1021]));
+            player.avatarRenderer = new AvatarRenderer(new AvatarDescription(new byte[Constants.AVATAR_DESCRIPTION_LENGTH]));
             try
             {
                 Game.Platform.Frame(); // the draw puts the bones in world space

@@ -248,7 +248,7 @@ namespace AvatarHollow.Tests
             AvatarDescription own = Game.Player.avatarDescription;
             try
             {
-                Game.Player.avatarDescription = new AvatarDescription(Enumerable.Repeat((byte)7, 1021).ToArray());
+                Game.Player.avatarDescription = new AvatarDescription(Enumerable.Repeat((byte)7, Constants.AVATAR_DESCRIPTION_LENGTH).ToArray());
                 remote = HostWithRemote();
                 Received(remote);
                 Send(remote, (byte)SYSTEM_NETMESSAGE.REQUEST_AVATAR);
@@ -264,7 +264,7 @@ namespace AvatarHollow.Tests
 
                 var writer = new PacketWriter();
                 writer.Write((byte)SYSTEM_NETMESSAGE.AVATAR_RESPONSE);
-                writer.Write(new byte[1021]);
+                writer.Write(new byte[Constants.AVATAR_DESCRIPTION_LENGTH]);
                 remote.LocalGamers[0].SendData(writer, SendDataOptions.ReliableInOrder);
                 Game.Platform.Frame();
                 Player other = Game.Program.players[RemoteTag];

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework.GamerServices;
 using Vector3 = Microsoft.Xna.Framework.Vector3;
 using AvatarAnimationCore;
+using GameLibrary;
 using BraveTo.SunBurn.Engine.Core;
 using Matrix = Microsoft.Xna.Framework.Matrix;
 
@@ -15,20 +16,20 @@ namespace AvatarHollow_Xbox360Release
         //there only 11 animations, the animations which were marked as STOP are for the Enemies
         public static void LoadContent()
         {
-			// Keys match AnimationType values; keys 6 to 9 all share the same Shoot clip.
-			animationReferenceData[10] = GameLibrary.BaseGameProgram.Instance.ContentDatabase.Load<CustomAvatarAnimationData>("AvatarAnimations/Run");       //RUN
-			animationReferenceData[1] = GameLibrary.BaseGameProgram.Instance.ContentDatabase.Load<CustomAvatarAnimationData>("AvatarAnimations/Faint");     //DIE
+			// The four shooting keys all share the same Shoot clip.
+			animationReferenceData[(int)AnimationType.RunningGeneric] = GameLibrary.BaseGameProgram.Instance.ContentDatabase.Load<CustomAvatarAnimationData>("AvatarAnimations/Run");       //RUN
+			animationReferenceData[(int)AnimationType.Faint] = GameLibrary.BaseGameProgram.Instance.ContentDatabase.Load<CustomAvatarAnimationData>("AvatarAnimations/Faint");     //DIE
 			
-			animationReferenceData[5] = GameLibrary.BaseGameProgram.Instance.ContentDatabase.Load<CustomAvatarAnimationData>("AvatarAnimations/SwingAxeFirstPerson");		//MELEE
-			animationReferenceData[6] = GameLibrary.BaseGameProgram.Instance.ContentDatabase.Load<CustomAvatarAnimationData>("AvatarAnimations/Shoot");		//REACT - Private D - STOP
-			animationReferenceData[8] = GameLibrary.BaseGameProgram.Instance.ContentDatabase.Load<CustomAvatarAnimationData>("AvatarAnimations/Shoot");		//REACT - Private E - STOP
-			animationReferenceData[9] = GameLibrary.BaseGameProgram.Instance.ContentDatabase.Load<CustomAvatarAnimationData>("AvatarAnimations/Shoot");		//REACT - Private F - STOP
-			animationReferenceData[7] = GameLibrary.BaseGameProgram.Instance.ContentDatabase.Load<CustomAvatarAnimationData>("AvatarAnimations/Shoot");		//REACT - Private de3 - STOP
+			animationReferenceData[(int)AnimationType.ThrowGrenade] = GameLibrary.BaseGameProgram.Instance.ContentDatabase.Load<CustomAvatarAnimationData>("AvatarAnimations/SwingAxeFirstPerson");		//MELEE
+			animationReferenceData[(int)AnimationType.ShootPistol] = GameLibrary.BaseGameProgram.Instance.ContentDatabase.Load<CustomAvatarAnimationData>("AvatarAnimations/Shoot");		//REACT - Private D - STOP
+			animationReferenceData[(int)AnimationType.ShootRifle] = GameLibrary.BaseGameProgram.Instance.ContentDatabase.Load<CustomAvatarAnimationData>("AvatarAnimations/Shoot");		//REACT - Private E - STOP
+			animationReferenceData[(int)AnimationType.ShootBazooka] = GameLibrary.BaseGameProgram.Instance.ContentDatabase.Load<CustomAvatarAnimationData>("AvatarAnimations/Shoot");		//REACT - Private F - STOP
+			animationReferenceData[(int)AnimationType.ShootUzi] = GameLibrary.BaseGameProgram.Instance.ContentDatabase.Load<CustomAvatarAnimationData>("AvatarAnimations/Shoot");		//REACT - Private de3 - STOP
 			
 			//First person melee - axe
-			animationReferenceData[2] = GameLibrary.BaseGameProgram.Instance.ContentDatabase.Load<CustomAvatarAnimationData>("AvatarAnimations/MeleeUpFirstPerson");
-			animationReferenceData[3] = GameLibrary.BaseGameProgram.Instance.ContentDatabase.Load<CustomAvatarAnimationData>("AvatarAnimations/MeleeDownFirstPerson");
-			animationReferenceData[4] = GameLibrary.BaseGameProgram.Instance.ContentDatabase.Load<CustomAvatarAnimationData>("AvatarAnimations/MeleeWalkingFirstPerson");
+			animationReferenceData[(int)AnimationType.WeaponUp] = GameLibrary.BaseGameProgram.Instance.ContentDatabase.Load<CustomAvatarAnimationData>("AvatarAnimations/MeleeUpFirstPerson");
+			animationReferenceData[(int)AnimationType.WeaponDown] = GameLibrary.BaseGameProgram.Instance.ContentDatabase.Load<CustomAvatarAnimationData>("AvatarAnimations/MeleeDownFirstPerson");
+			animationReferenceData[(int)AnimationType.WeaponWalking] = GameLibrary.BaseGameProgram.Instance.ContentDatabase.Load<CustomAvatarAnimationData>("AvatarAnimations/MeleeWalkingFirstPerson");
         }
 		
 		/// <summary>
@@ -42,47 +43,47 @@ namespace AvatarHollow_Xbox360Release
 			CustomAvatarAnimationData clip;
 			
 			//faint
-			clip = animationReferenceData[1];
-			animations[1] = new CustomAvatarAnimationPlayer( clip.Name, clip.Length, clip.Keyframes, null);
+			clip = animationReferenceData[(int)AnimationType.Faint];
+			animations[(int)AnimationType.Faint] = new CustomAvatarAnimationPlayer( clip.Name, clip.Length, clip.Keyframes, null);
 			
 			//Run
-			clip = animationReferenceData[10];
-			animations[10] = new CustomAvatarAnimationPlayer( clip.Name, clip.Length, clip.Keyframes, null);
+			clip = animationReferenceData[(int)AnimationType.RunningGeneric];
+			animations[(int)AnimationType.RunningGeneric] = new CustomAvatarAnimationPlayer( clip.Name, clip.Length, clip.Keyframes, null);
 			
 			//Shoot
-			clip = animationReferenceData[6];
-			animations[6] = new CustomAvatarAnimationPlayer( clip.Name, clip.Length, clip.Keyframes, null);
+			clip = animationReferenceData[(int)AnimationType.ShootPistol];
+			animations[(int)AnimationType.ShootPistol] = new CustomAvatarAnimationPlayer( clip.Name, clip.Length, clip.Keyframes, null);
 			
 			//Shoot
-			clip = animationReferenceData[7];
-			animations[7] = new CustomAvatarAnimationPlayer( clip.Name, clip.Length, clip.Keyframes, null);
+			clip = animationReferenceData[(int)AnimationType.ShootUzi];
+			animations[(int)AnimationType.ShootUzi] = new CustomAvatarAnimationPlayer( clip.Name, clip.Length, clip.Keyframes, null);
 			
 			//Shoot
-			clip = animationReferenceData[8];
-			animations[8] = new CustomAvatarAnimationPlayer( clip.Name, clip.Length, clip.Keyframes, null);
+			clip = animationReferenceData[(int)AnimationType.ShootRifle];
+			animations[(int)AnimationType.ShootRifle] = new CustomAvatarAnimationPlayer( clip.Name, clip.Length, clip.Keyframes, null);
 			
 			//Shoot
-			clip = animationReferenceData[9];
-			animations[9] = new CustomAvatarAnimationPlayer( clip.Name, clip.Length, clip.Keyframes, null);
+			clip = animationReferenceData[(int)AnimationType.ShootBazooka];
+			animations[(int)AnimationType.ShootBazooka] = new CustomAvatarAnimationPlayer( clip.Name, clip.Length, clip.Keyframes, null);
 			
 			//Axe
-			clip = animationReferenceData[5];
-			animations[5] = new CustomAvatarAnimationPlayer( clip.Name, clip.Length, clip.Keyframes, null);
+			clip = animationReferenceData[(int)AnimationType.ThrowGrenade];
+			animations[(int)AnimationType.ThrowGrenade] = new CustomAvatarAnimationPlayer( clip.Name, clip.Length, clip.Keyframes, null);
 					
 			//melee up
-			clip = animationReferenceData[2];
-			animations[2] = new CustomAvatarAnimationPlayer( clip.Name, clip.Length, clip.Keyframes, null);
+			clip = animationReferenceData[(int)AnimationType.WeaponUp];
+			animations[(int)AnimationType.WeaponUp] = new CustomAvatarAnimationPlayer( clip.Name, clip.Length, clip.Keyframes, null);
 		
 			//melee down
-			clip = animationReferenceData[3];
-			animations[3] = new CustomAvatarAnimationPlayer( clip.Name, clip.Length, clip.Keyframes, null);
+			clip = animationReferenceData[(int)AnimationType.WeaponDown];
+			animations[(int)AnimationType.WeaponDown] = new CustomAvatarAnimationPlayer( clip.Name, clip.Length, clip.Keyframes, null);
 			
 			//wielded
-			clip = animationReferenceData[4];
-			animations[4] = new CustomAvatarAnimationPlayer( clip.Name, clip.Length, clip.Keyframes, null);
+			clip = animationReferenceData[(int)AnimationType.WeaponWalking];
+			animations[(int)AnimationType.WeaponWalking] = new CustomAvatarAnimationPlayer( clip.Name, clip.Length, clip.Keyframes, null);
 
-            // Key 0 is the built-in standing animation, used while no custom clip is playing.
-            animations[0] = new AvatarAnimation(AvatarAnimationPreset.Stand1);
+            // The Idle key is the built-in standing animation, used while no custom clip is playing.
+            animations[(int)AnimationType.Idle] = new AvatarAnimation(AvatarAnimationPreset.Stand1);
 
             return animations;
         }
@@ -101,12 +102,12 @@ namespace AvatarHollow_Xbox360Release
 			}
 			CustomAvatarAnimationData clip;		
 			//Run
-			clip = animationReferenceData[10];
-			animations[10] = new CustomAvatarAnimationPlayer( clip.Name, clip.Length, clip.Keyframes, null);
+			clip = animationReferenceData[(int)AnimationType.RunningGeneric];
+			animations[(int)AnimationType.RunningGeneric] = new CustomAvatarAnimationPlayer( clip.Name, clip.Length, clip.Keyframes, null);
 			
 			//Shoot
-			clip = animationReferenceData[6];
-			animations[6] = new CustomAvatarAnimationPlayer( clip.Name, clip.Length, clip.Keyframes, null);
+			clip = animationReferenceData[(int)AnimationType.ShootPistol];
+			animations[(int)AnimationType.ShootPistol] = new CustomAvatarAnimationPlayer( clip.Name, clip.Length, clip.Keyframes, null);
 		
 			return animations;
 			
