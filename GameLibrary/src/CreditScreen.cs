@@ -60,7 +60,6 @@ namespace GameLibrary
 
         public override void LoadContent()
         {
-            ContentDatabase content = BaseGameProgram.Instance.ContentDatabase;
         }
 
         public override void HandleInput()

@@ -127,7 +127,7 @@ namespace GameLibrary
         private void Refresh()
         {
             // Height covers every visible slot: 5 slots give 275 pixels.
-            clipRectangle = new Rectangle(0, 0, width, (int)(LIST_ITEM_HEIGHT) * displayCount);
+            clipRectangle = new Rectangle(0, 0, width, LIST_ITEM_HEIGHT * displayCount);
 
             selectedOverSource = new Rectangle(0, 0, width, LIST_ITEM_HEIGHT);
 

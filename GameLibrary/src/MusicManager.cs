@@ -72,5 +72,5 @@ namespace GameLibrary {
 
 		public void Update(){
 		}
-	};
+	}
 }

@@ -340,15 +340,14 @@ namespace GameLibrary {
             packetThisFrame = false;
 
             // Same sliding fallback as the local Update: full move first, then Z, then X.
-            if (TryToMoveTo(this.Velocity, gameTime)) { }
-            else {
+            if (!TryToMoveTo(this.Velocity, gameTime)) {
                 TryToMoveTo(new Vector3(0, 0, this.Velocity.Z), gameTime);
                 TryToMoveTo(new Vector3(this.Velocity.X, 0, 0), gameTime);
             }
 
             lastAnimationType = this.currentAnimationType;
 
-            World = Matrix.CreateScale(1.0f) * Matrix.CreateFromYawPitchRoll(Yaw, 0, 0) * Matrix.CreateTranslation(Position); ;
+            World = Matrix.CreateScale(1.0f) * Matrix.CreateFromYawPitchRoll(Yaw, 0, 0) * Matrix.CreateTranslation(Position);
             // Remote World uses yaw only, so Direction stays level.
             Direction = Vector3.Normalize(World.Forward);
         }
@@ -436,21 +435,18 @@ namespace GameLibrary {
             
 
             //XZ plane hit detection...
-            if (TryToMoveTo(this.Velocity, gameTime)) { }
-            else {
+            if (!TryToMoveTo(this.Velocity, gameTime)) {
                 TryToMoveTo(new Vector3(0, 0, this.Velocity.Z), gameTime);
                 TryToMoveTo(new Vector3(this.Velocity.X, 0, 0), gameTime);
             }
 
             Position.Y += this.Velocity.Y;
-            float yDifference = 0;
 
             //get how much velocity over 0.. larger the number, we want to fall faster...
-            Audio s;
             // Height above the ground found by the last ground ray. Above 0.15 the player falls,
             // gaining 0.01 of downward speed each frame. At 0.15 or below the player snaps onto
             // the ground.
-            yDifference = Position.Y - firstYHit.ContactPoint.Y;
+            float yDifference = Position.Y - firstYHit.ContactPoint.Y;
             if (yDifference > 0.15f) {
                 Velocity.Y -= 0.01f;
             }
@@ -465,8 +461,7 @@ namespace GameLibrary {
             // Footsteps play only while walking on the ground, and only when the audio system
             // allows the repeat.
             if (!isJumping && isWalking && BaseGameProgram.Instance.GameAudio.canPlay(RepeatableSounds.WalkingSound)) {
-                s = GameAudio.FootstepsQueue.GetAudio();
-                AudioManager.Play(s, GameAudio.Player);
+                AudioManager.Play(GameAudio.FootstepsQueue.GetAudio(), GameAudio.Player);
             }
 
 
@@ -665,8 +660,6 @@ namespace GameLibrary {
         /// (ten units ahead) rotated by yaw and pitch.
         /// </summary>
         public Matrix GetCharacterControllerView() {
-            Vector3 Forward = Vector3.Normalize(World.Forward);
-
             //Rotates Third Person Lag camera properly..
             Matrix yawOnlyMatrix = Matrix.CreateFromYawPitchRoll(Yaw, 0, 0);
 
@@ -737,10 +730,8 @@ namespace GameLibrary {
                 }
             }
 
-            bool gunCollision = false;
-
             //are our head or body rays colliding with a mesh..
-            if (!IsCollidingWithObject() && !playerCollision && !gunCollision) {
+            if (!IsCollidingWithObject() && !playerCollision) {
                 this.Position.X += moveVector.X;
                 this.Position.Z += moveVector.Z;
 

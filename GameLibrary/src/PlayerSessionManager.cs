@@ -419,8 +419,7 @@ namespace GameLibrary
         /// </summary>
         public void checkMessages(LocalNetworkGamer gamer)
         {
-            int mCount = messages.Count;
-            if (mCount > 0)
+            if (messages.Count > 0)
             {
                 foreach (byte b in messages)
                 {

@@ -148,9 +148,7 @@ namespace GameLibrary {
 			screensToUpdate.Clear();
 			// The snapshot lets a screen add or remove screens during its own update without
 			// disturbing this pass.
-			UIScreen screen;
-			foreach(UIScreen currentScreen in screens){
-				screen = currentScreen;
+			foreach(UIScreen screen in screens){
 				screensToUpdate.Add(screen);
 			}
 
@@ -163,7 +161,7 @@ namespace GameLibrary {
 			// Loop as long as there are screens waiting to be updated.
 			while(screensToUpdate.Count > 0){
 				// Pop the topmost screen off the waiting list.
-				screen = screensToUpdate[screensToUpdate.Count - 1];
+				UIScreen screen = screensToUpdate[screensToUpdate.Count - 1];
 
 				// Screens are taken from the end of the list, so the last added, topmost screen
 				// updates first.

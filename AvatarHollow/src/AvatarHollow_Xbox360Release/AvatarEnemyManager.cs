@@ -42,8 +42,6 @@ namespace AvatarHollow_Xbox360Release
 
 		public override void generateEnemies(EnemyPackAreaComponent enemyPackArea)
 		{
-			Player P = BaseGameProgram.Instance.player;
-
 			// Random.Next excludes the upper bound, so a pack gets minMonstersPerPack up to
 			// maxMonstersPerPack - 1 nomads; equal bounds always give the minimum.
 			int numNomads = rnd.Next(minMonstersPerPack, maxMonstersPerPack);

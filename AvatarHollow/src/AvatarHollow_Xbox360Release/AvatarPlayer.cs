@@ -52,8 +52,6 @@ namespace AvatarHollow_Xbox360Release
 			for (int i = 0; i < 71; i++)
 				bonesWorldSpace.Add(Matrix.Identity);
 			
-			GraphicsDevice device = BraveTo.SunBurn.Framework.Core.Platform.Instance.GraphicsDevice;
-			
 			worldXNA = Matrix.Identity;
 			
 			// Each player gets its own animation players so playback position is not shared
@@ -66,16 +64,16 @@ namespace AvatarHollow_Xbox360Release
 			base.UpdateRemote(gameTime);
 			// Remote players, and local players in Update, loop only walking and idle; every other
 			// clip, the death included, holds its last pose.
-			bool flag = currentAnimationType == AnimationType.RunningGeneric || currentAnimationType == AnimationType.Idle;
-				animations[(int)currentAnimationType].Update(gameTime.ElapsedGameTime, flag);
+			bool loop = currentAnimationType == AnimationType.RunningGeneric || currentAnimationType == AnimationType.Idle;
+			animations[(int)currentAnimationType].Update(gameTime.ElapsedGameTime, loop);
 		}	
 		
 
 		public override void Update(GameTime gameTime)
 		{
 			base.Update(gameTime);
-			bool flag = currentAnimationType == AnimationType.WeaponWalking || currentAnimationType == AnimationType.Idle;
-			animations[(int)currentAnimationType].Update(gameTime.ElapsedGameTime, flag);
+			bool loop = currentAnimationType == AnimationType.WeaponWalking || currentAnimationType == AnimationType.Idle;
+			animations[(int)currentAnimationType].Update(gameTime.ElapsedGameTime, loop);
 		}	
     	
 		public override void DrawAfterRendering(GameTime gameTime, BraveTo.SunBurn.Framework.Primitives.Matrix view, BraveTo.SunBurn.Framework.Primitives.Matrix projection)

@@ -70,12 +70,9 @@ namespace Xbox360
 		
 		protected override void LoadContent()
 		{
-			Thread currentThread = Thread.CurrentThread;
 			// SetProcessorAffinity is specific to the Xbox 360 Compact Framework; this pins the
 			// loading thread to hardware thread 3.
-			int[] affinity = new int[1];
-			affinity[0] = 3;
-			currentThread.SetProcessorAffinity(affinity);
+			Thread.CurrentThread.SetProcessorAffinity(3);
 			base.LoadContent();
 		}
 		
