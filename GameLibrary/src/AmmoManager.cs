@@ -33,17 +33,17 @@ namespace GameLibrary
 					FindFast(sceneObjects);
 				if (sceneObjects != null)
 				{
-					AmmoComponent _ammoComponent;
+					AmmoComponent ammoComponent;
 					foreach (SceneEntity objEnt in sceneObjects)
 					{
 						// Entities without an ammo component are skipped; every empty box is
 						// refilled at the same time.
-						_ammoComponent = objEnt.Components.GetComponent<AmmoComponent>(false);
-						if (_ammoComponent != null)
+						ammoComponent = objEnt.Components.GetComponent<AmmoComponent>(false);
+						if (ammoComponent != null)
 						{
-							if (_ammoComponent.isEmpty)
+							if (ammoComponent.isEmpty)
 							{
-								_ammoComponent.isEmpty = false;
+								ammoComponent.isEmpty = false;
 							}
 						}
 					}

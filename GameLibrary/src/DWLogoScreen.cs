@@ -35,8 +35,8 @@ namespace GameLibrary
         /// The left clouds move from 440 to 740 and the right ones from 840 to 540, so they cross
         /// past each other.
         /// </summary>
-        Tween skyMoveLeftTween = new Tween(440, 740f, duration);
-        Tween skyMoveRightTween = new Tween(840, 540f, duration);
+        Tween cloudsLeftTween = new Tween(440, 740f, duration);
+        Tween cloudsRightTween = new Tween(840, 540f, duration);
         
 
         Texture2D logo;
@@ -64,7 +64,7 @@ namespace GameLibrary
         /// </summary>
         public bool IsComplete()
         {
-            return skyMoveLeftTween.IsComplete();
+            return cloudsLeftTween.IsComplete();
         }
 
         public void LoadContent(ContentDatabase content)
@@ -87,14 +87,14 @@ namespace GameLibrary
 
         public void Update(GameTime gameTime)
         {
-            skyMoveLeftTween.Update(gameTime);
-            skyMoveRightTween.Update(gameTime);
+            cloudsLeftTween.Update(gameTime);
+            cloudsRightTween.Update(gameTime);
             logoScaleTween.Update(gameTime);
             backgroundScaleTween.Update(gameTime);
 
             // Only X moves; both cloud layers stay at Y 320.
-            cloudsLeftPosition.X = skyMoveLeftTween.Value;
-            cloudsRightPosition.X = skyMoveRightTween.Value;
+            cloudsLeftPosition.X = cloudsLeftTween.Value;
+            cloudsRightPosition.X = cloudsRightTween.Value;
 
 
         }

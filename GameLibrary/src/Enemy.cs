@@ -57,7 +57,7 @@ namespace GameLibrary
 		/// <summary>
 		/// Death animation timer; the pack removes a dead enemy only after this tween completes.
 		/// </summary>
-		public Tween die1Tween = new Tween(0f, 1f, 8f);
+		public Tween deathTween = new Tween(0f, 1f, 8f);
 		public int health = 100;
 
 		/// <summary>

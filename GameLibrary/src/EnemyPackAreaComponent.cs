@@ -80,7 +80,7 @@ namespace GameLibrary
 			{
 				enemies[i].Update(gameTime);
 				// An enemy is removed only when it is dead and its death animation has finished.
-				if (enemies[i].isDead && enemies[i].die1Tween.IsComplete())
+				if (enemies[i].isDead && enemies[i].deathTween.IsComplete())
 				{
 					// Marked inactive so anything still holding a reference can tell the enemy is
 					// gone.

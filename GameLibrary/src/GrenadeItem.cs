@@ -63,7 +63,7 @@ namespace GameLibrary
                 muzzelFlashTween.Update( gameTime );
                 muzzelFlashColor.A = (byte)muzzelFlashTween.Value;
 
-                Matrix playerWorldMatrix = offSetMatrix * WorldBoneSpace;
+                Matrix muzzleWorldMatrix = offSetMatrix * WorldBoneSpace;
 
                 // Only the bone translation is used, with a 0.003 scale, a Pi flip and the
                 // player's yaw.
@@ -71,7 +71,7 @@ namespace GameLibrary
                      Matrix.CreateScale(0.003f)
                         * Matrix.CreateRotationX(MathHelper.Pi)
                         * Matrix.CreateRotationY(player.Yaw)
-                        * Matrix.CreateTranslation(playerWorldMatrix.Translation);
+                        * Matrix.CreateTranslation(muzzleWorldMatrix.Translation);
 
 
                 // DepthRead lets nearer geometry hide the flash without the flash writing depth.

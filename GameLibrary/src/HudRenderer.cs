@@ -88,28 +88,28 @@ namespace GameLibrary
                 sb.Draw(AssetLibrary.WhiteSquare, Vector2.Zero, RedColorScale, 0, Vector2.Zero, RedColor);
                 sb.End();
             }
-            Player player1 = BaseGameProgram.Instance.player;
+            Player localPlayer = BaseGameProgram.Instance.player;
             sb.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             sb.Draw(AssetLibrary.MiniMap, miniMapPos, Vector2.One, 0, Vector2.Zero, Color.White);
             // World X drives minimap Y and negated world Z drives minimap X; the +60 puts the
             // world origin at (60, 60) from the minimap's corner.
-            markerPos.Y = player1.Position.X * Constants.MAP_SCALAR + 60;
-            markerPos.X = -player1.Position.Z * Constants.MAP_SCALAR + 60;
+            markerPos.Y = localPlayer.Position.X * Constants.MAP_SCALAR + 60;
+            markerPos.X = -localPlayer.Position.Z * Constants.MAP_SCALAR + 60;
             // The marker turns about markerOrigin, opposite to Yaw and offset by a quarter turn to
             // match the marker art's rest direction.
-            sb.Draw(AssetLibrary.Marker, markerPos + miniMapPos, Vector2.One, -player1.Yaw - MathHelper.PiOver4, markerOrigin, Color.White);
+            sb.Draw(AssetLibrary.Marker, markerPos + miniMapPos, Vector2.One, -localPlayer.Yaw - MathHelper.PiOver4, markerOrigin, Color.White);
             
             sb.Draw(AssetLibrary.HealthMarker, healthMarkerPos, Vector2.One, 0, Vector2.Zero, Colors.HudAlphaWhite);
             // Clearing and refilling the same builder avoids a new builder each frame; it must
             // stay within its 64-character capacity.
             hpStringBuilder.Length = 0;
-            hpStringBuilder.Append(player1.health);
+            hpStringBuilder.Append(localPlayer.health);
             sb.DrawText(Fonts.ClearFont24, hpStringBuilder.ToString(), healthAmountPos, Colors.HudAlphaWhite);
             sb.Draw(AssetLibrary.AmmoMarker, ammoMarkerPos, Vector2.One, 0, Vector2.Zero, Colors.HudAlphaWhite);
             ammoStringBuilder.Length = 0;
-            ammoStringBuilder.Append(player1.itemTracker.getItem(player1.currentItem).ammo);
+            ammoStringBuilder.Append(localPlayer.itemTracker.getItem(localPlayer.currentItem).ammo);
             sb.DrawText(Fonts.ClearFont24, ammoStringBuilder.ToString(), ammoAmountPos, Colors.HudAlphaWhite);
-            if (player1.currentItem != ItemTypes.Grenade)
+            if (localPlayer.currentItem != ItemTypes.Grenade)
             {
                 // The crosshair is hidden while the grenade is selected.
                 sb.Draw(AssetLibrary.CrossHair, GameProperties.ScreenCenterPoint, Vector2.One, 0, Vector2.Zero, Color.White, 1f);

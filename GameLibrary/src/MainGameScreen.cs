@@ -351,20 +351,20 @@ namespace GameLibrary
 
             enemyManager.Draw(gameTime, view, projection);
 
-            var player1 = BaseGameProgram.Instance.player;   
+            var localPlayer = BaseGameProgram.Instance.player;   
 
             projectileManager.Draw(gameTime, view, projection);
             // Player effects drawn after the scene still need the frame open, so this call comes
             // before EndFrameRendering.
-            player1.DrawAfterRendering(gameTime, view, projection);
+            localPlayer.DrawAfterRendering(gameTime, view, projection);
 
             sceneInterface.EndFrameRendering();
             sceneState.EndFrameRendering();
 
             // The HUD and the item hints are drawn after the frame ends, so they appear on top of
             // the 3D scene.
-            player1.HUD.Draw(gameTime);
-            player1.DrawItemHints(gameTime,view,projection);
+            localPlayer.HUD.Draw(gameTime);
+            localPlayer.DrawItemHints(gameTime,view,projection);
 
             // draw the objects directly to the screen
             if (!render) BaseGameProgram.Instance.loadingScreen.Draw(gameTime);

@@ -125,7 +125,7 @@ namespace GameLibrary {
         public RayCollisionPoint firstYHit = new RayCollisionPoint();
         public RayCollisionPoint firstXZHeadHit = new RayCollisionPoint();
         public RayCollisionPoint firstXZBodyHit = new RayCollisionPoint();
-        public RayCollisionPoint firstXZTopHeadHit = new RayCollisionPoint();
+        public RayCollisionPoint firstTopHeadHit = new RayCollisionPoint();
 
         //collision rays and offsets
         public static Vector3 gravityRay = new Vector3(0, 1.5f, 0);
@@ -170,13 +170,13 @@ namespace GameLibrary {
             Tween fragAnimation = fragTween;
             Tween grenadeAnimation = new Tween(0.0f, 1.0f, 1.1f);
 
-            Tween meleeAnimation = new Tween(0.0f, 1.0f, 0.37f);
+            Tween pistolAnimation = new Tween(0.0f, 1.0f, 0.37f);
             Tween uziAnimation = new Tween(0.0f, 1.0f, 0.1f);
             Tween rifleAnimation = new Tween(0.0f, 1.0f, 0.25f);
             Tween rocketAnimation = new Tween(0.0f, 1.0f, 1.5f);
 
             Tween jumpAnimation = new Tween(0.0f, 1.0f, 0.65f);
-            meleeAnimation.MakeComplete();
+            pistolAnimation.MakeComplete();
             uziAnimation.MakeComplete();
             rifleAnimation.MakeComplete();
             rocketAnimation.MakeComplete();
@@ -190,7 +190,7 @@ namespace GameLibrary {
             // The faint entry shares the fragTween instance, which Update checks to time the
             // respawn.
             uninteruptableAnimations.Add((int)AnimationType.Faint, fragAnimation);
-            uninteruptableAnimations.Add((int)AnimationType.ShootPistol, meleeAnimation);
+            uninteruptableAnimations.Add((int)AnimationType.ShootPistol, pistolAnimation);
             uninteruptableAnimations.Add((int)AnimationType.ShootUzi, uziAnimation);
             uninteruptableAnimations.Add((int)AnimationType.ShootRifle, rifleAnimation);
             uninteruptableAnimations.Add((int)AnimationType.ShootBazooka, rocketAnimation);
@@ -355,13 +355,13 @@ namespace GameLibrary {
         public virtual void Update(GameTime gameTime) {
             // Stays true only when every uninterruptible tween is complete after this frame's
             // update. Only then does the walking animation resume.
-            bool weaponAnimation = true;
+            bool animationsComplete = true;
             //animate the tweens...
             foreach (Tween t in uninteruptableAnimations.Values) {
                 if (!t.IsComplete()) {
                     t.Update(gameTime);
                     if (!t.IsComplete()) {
-                        weaponAnimation = false;
+                        animationsComplete = false;
                     }
                 }
             }
@@ -370,7 +370,7 @@ namespace GameLibrary {
             if (this.currentAnimationType == AnimationType.WeaponDown) {
                 if (handsDownTween.IsComplete()) {
                     this.currentItem = this.targetItem;
-                    weaponAnimation = false;
+                    animationsComplete = false;
                     uninteruptableAnimations[(int)AnimationType.WeaponUp].Reset();
                     if (currentItem == ItemTypes.Grenade) {
                         PlayAnimation(AnimationType.WeaponUp);
@@ -406,7 +406,7 @@ namespace GameLibrary {
                 }
             }
 
-            if (weaponAnimation) {
+            if (animationsComplete) {
                 if (currentItem == ItemTypes.Grenade) {
                     PlayAnimation(AnimationType.WeaponWalking);
                 }
@@ -425,7 +425,7 @@ namespace GameLibrary {
             BaseGameProgram.Instance.SceneInterface.ObjectManager.Find(sceneEntities, detectionBounds, ObjectFilter.All);
             
             //===== collision stuff =======
-            float trackedHeadDifference = firstXZTopHeadHit.ContactPoint.Y - (Position.Y + HeadCollisionOffset.Y);
+            float trackedHeadDifference = firstTopHeadHit.ContactPoint.Y - (Position.Y + HeadCollisionOffset.Y);
             isHeadCollidingUpward = false;
             if (trackedHeadDifference > 0) {
                 isHeadCollidingUpward = true;
@@ -520,7 +520,7 @@ namespace GameLibrary {
 
             Direction = Vector3.Normalize(World.Forward);
             float elapsedTimeSeconds = (float)gametime.ElapsedGameTime.TotalSeconds;
-            float movementSpeed = 0.025f;
+            float turnSpeed = 0.025f;
             float verticalSpeed = 1.5f;
 
             // World.Forward normalised gives NaN when World is a zero matrix. In that case the
@@ -557,7 +557,7 @@ namespace GameLibrary {
                 cameraWalkMotionOffset.X = horizontalMotion;
             }
 
-            Yaw += (-inputSources.TurnAmount) * movementSpeed;
+            Yaw += (-inputSources.TurnAmount) * turnSpeed;
 
             if (inputSources.Jump && (!isJumping) && stateChangeable) {
                 // The extra 0.2 lift puts the player above the 0.15 snap threshold. Without it,
@@ -716,7 +716,7 @@ namespace GameLibrary {
             BaseGameProgram.Instance.SceneInterface.CollisionManager.RayCast(playerHead, playerHead + normVector, ref firstXZHeadHit);
             BaseGameProgram.Instance.SceneInterface.CollisionManager.RayCast(playerBody, playerBody + normVector, ref firstXZBodyHit);
             // Casts one unit straight up from the head, which Update uses to detect ceilings.
-            BaseGameProgram.Instance.SceneInterface.CollisionManager.RayCast(playerHead, playerHead + upwardRay, ref firstXZTopHeadHit);
+            BaseGameProgram.Instance.SceneInterface.CollisionManager.RayCast(playerHead, playerHead + upwardRay, ref firstTopHeadHit);
 
             bool playerCollision = false;
             // Only remote players with a different id block movement, so a player never collides

@@ -154,9 +154,9 @@ namespace GameLibrary {
 
 
 			// Input is only offered while the game is active, and then only to the first active
-			// screen found: active here means another screen, or the inactive game, has the focus.
-			bool	active	= !BaseGameProgram.Instance.GameIsActive;
-			bool	covered	= false;
+			// screen found; after it, another screen has the focus.
+			bool	otherScreenHasFocus	= !BaseGameProgram.Instance.GameIsActive;
+			bool	coveredByOtherScreen	= false;
 
 			// Loop as long as there are screens waiting to be updated.
 			while(screensToUpdate.Count > 0){
@@ -168,25 +168,25 @@ namespace GameLibrary {
 				screensToUpdate.RemoveAt(screensToUpdate.Count - 1);
 
 				// Update the screen.
-				screen.Update(gameTime, active, covered);
+				screen.Update(gameTime, otherScreenHasFocus, coveredByOtherScreen);
 
 				//Update order depends on how the screen stacks
 				if(screen.ScreenState == ScreenState.TransitionOn || screen.ScreenState == ScreenState.Active){
 					// If this is the first active screen we came across,
 					// give it a chance to handle input.
-					if(!active){
-						// Setting active after handling input keeps lower screens from also
-						// reading input this frame.
+					if(!otherScreenHasFocus){
+						// Setting otherScreenHasFocus after handling input keeps lower screens from
+						// also reading input this frame.
 						screen.HandleInput();
-						active = true;
+						otherScreenHasFocus = true;
 					}
 
 					// If this is an active non-popup, inform any subsequent
 					// screens that they are covered by it.
 					if (!screen.IsPopup){
-						// Popups leave covered unchanged, so screens beneath a popup still update
-						// as uncovered.
-						covered = true;
+						// Popups leave coveredByOtherScreen unchanged, so screens beneath a popup
+						// still update as uncovered.
+						coveredByOtherScreen = true;
 					}
 				}
 			}

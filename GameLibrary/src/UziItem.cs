@@ -68,7 +68,7 @@ namespace GameLibrary
                 muzzelFlashTween.Update( gameTime );
                 muzzelFlashColor.A = (byte) muzzelFlashTween.Value;
 
-                Matrix playerWorldMatrix = offSetMatrix * WorldBoneSpace;
+                Matrix muzzleWorldMatrix = offSetMatrix * WorldBoneSpace;
 
                 // Only the translation of the bone is kept; the sprite is flipped by Pi about X
                 // and turned with the player's yaw, so it does not inherit the hand's roll.
@@ -76,7 +76,7 @@ namespace GameLibrary
                      Matrix.CreateScale( 0.004f )
                         * Matrix.CreateRotationX(MathHelper.Pi)
                         * Matrix.CreateRotationY(player.Yaw ) 
-                        * Matrix.CreateTranslation(playerWorldMatrix.Translation );
+                        * Matrix.CreateTranslation(muzzleWorldMatrix.Translation );
 
 
                 spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, null, DepthStencilState.DepthRead, RasterizerState.CullNone);

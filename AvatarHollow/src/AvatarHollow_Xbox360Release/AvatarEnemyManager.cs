@@ -25,11 +25,11 @@ namespace AvatarHollow_Xbox360Release
 			SceneInterface scene = BaseGameProgram.Instance.SceneInterface;
 			enemyPackAreas.Clear();
 
-			List<SceneEntity> packAreas = new List<SceneEntity>();
-			scene.ObjectManager.Find(packAreas, ObjectFilter.All);
+			List<SceneEntity> sceneEntities = new List<SceneEntity>();
+			scene.ObjectManager.Find(sceneEntities, ObjectFilter.All);
 
-			for (int i = 0; i < packAreas.Count; i++) {
-				EnemyPackAreaComponent packArea = packAreas[i].Components.GetComponent<EnemyPackAreaComponent>(false);
+			for (int i = 0; i < sceneEntities.Count; i++) {
+				EnemyPackAreaComponent packArea = sceneEntities[i].Components.GetComponent<EnemyPackAreaComponent>(false);
 
 				if (packArea != null) {
 					// Clearing first stops a regenerated area from keeping its previous nomads.

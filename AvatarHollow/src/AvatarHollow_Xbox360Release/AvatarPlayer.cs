@@ -154,10 +154,10 @@ namespace AvatarHollow_Xbox360Release
 					BonesToWorldSpace(avatarRenderer, getCurrentAnimation(), this.bonesWorldSpace);
 
 					// Bone 14's world position minus the player position gives the eye offset.
-					Vector3 tempRef = bonesWorldSpace[14].Translation;
-					EyeOffset.X = tempRef.X - Position.X;
-					EyeOffset.Y = tempRef.Y - Position.Y;
-					EyeOffset.Z = tempRef.Z - Position.Z;
+					Vector3 eyeBonePosition = bonesWorldSpace[14].Translation;
+					EyeOffset.X = eyeBonePosition.X - Position.X;
+					EyeOffset.Y = eyeBonePosition.Y - Position.Y;
+					EyeOffset.Z = eyeBonePosition.Z - Position.Z;
 				}
 			}
 		}

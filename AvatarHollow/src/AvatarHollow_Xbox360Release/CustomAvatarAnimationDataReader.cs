@@ -36,7 +36,7 @@ namespace AvatarHollow_Xbox360Release
 			
 			// A count of zero or less leaves the clip with an empty keyframe list.
 			int keyframeCount = reader.ReadInt32();
-			List< AvatarKeyFrame > holder = new List<AvatarKeyFrame>();
+			List< AvatarKeyFrame > keyframes = new List<AvatarKeyFrame>();
 			for(int i = 0; i < keyframeCount; ++i) {
 				AvatarKeyFrame keyframe = new AvatarKeyFrame();
 				int index = reader.ReadInt32();
@@ -49,11 +49,11 @@ namespace AvatarHollow_Xbox360Release
 				// reads milliseconds.
 				TimeSpan time = TimeSpan.FromSeconds(reader.ReadDouble());
 				keyframe.Time = time;
-				holder.Add(keyframe);
+				keyframes.Add(keyframe);
 				
 			}
 			
-			data.Keyframes = holder;
+			data.Keyframes = keyframes;
 			
 			return data;
 		}

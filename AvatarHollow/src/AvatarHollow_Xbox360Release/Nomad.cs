@@ -12,7 +12,7 @@ namespace AvatarHollow_Xbox360Release
 	/// <summary>
 	/// A nomad of an enemy pack. It roams its pack's detect area; when the local player comes
 	/// within its aware box it turns on them, closes in and fires; led out of the pack's retreat
-	/// area it goes back to the pack. At zero health it plays its death for die1Tween, after which
+	/// area it goes back to the pack. At zero health it plays its death for deathTween, after which
 	/// the pack removes it.
 	/// </summary>
 	public class Nomad : Enemy
@@ -67,7 +67,7 @@ namespace AvatarHollow_Xbox360Release
 			{
 				health = 0;
 				isDead = true;
-				die1Tween.Reset();
+				deathTween.Reset();
 				PlayAnimation(AnimationType.Faint);
 			}
 		}
@@ -77,7 +77,7 @@ namespace AvatarHollow_Xbox360Release
 			animations[(int)currentAnimationType].Update(gameTime.ElapsedGameTime, !isDead);
 			if (isDead)
 			{
-				die1Tween.Update(gameTime);
+				deathTween.Update(gameTime);
 				return;
 			}
 

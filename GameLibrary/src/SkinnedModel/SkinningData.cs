@@ -69,7 +69,7 @@ namespace SkinnedModel {
 			// The count is used as the dictionary's initial capacity; a count of zero gives an
 			// empty dictionary.
 			skinningData.AnimationClips	= new Dictionary<string, AnimationClip>(animationCount);
-			for(int animationClipCount = 0; animationClipCount < animationCount; animationClipCount++){
+			for(int clipIndex = 0; clipIndex < animationCount; clipIndex++){
 				//Read the clip name
 				string animName	= reader.ReadString();
 				//Read the clip
