@@ -4,6 +4,7 @@ using AvatarHollow_Xbox360Release;
 using BraveTo.SunBurn.Engine.Core;
 using BraveTo.SunBurn.Engine.Editor;
 using GameLibrary;
+using Microsoft.Xna.Framework.Graphics;
 using Xunit;
 
 namespace AvatarHollow.Tests
@@ -12,12 +13,12 @@ namespace AvatarHollow.Tests
     {
         private class LineProbe : LineRenderHelper
         {
-            public HullType Hull { get { return PrimitiveType; } }
+            public PrimitiveType Primitive { get { return PrimitiveType; } }
         }
 
         private class TriangleProbe : TriangleRenderHelper
         {
-            public HullType Hull { get { return PrimitiveType; } }
+            public PrimitiveType Primitive { get { return PrimitiveType; } }
         }
 
         [Fact]
@@ -25,8 +26,8 @@ namespace AvatarHollow.Tests
         {
             Assert.NotNull(Game.Program.mainGameScreen.sceneInterface);
             Assert.False(SunBurnEditorClient.Instance.EditorOpen);
-            Assert.Equal(HullType.LineSegment, new LineProbe().Hull);
-            Assert.Equal(HullType.Triangle, new TriangleProbe().Hull);
+            Assert.Equal(PrimitiveType.LineList, new LineProbe().Primitive);
+            Assert.Equal(PrimitiveType.TriangleList, new TriangleProbe().Primitive);
         }
 
         [Fact]

@@ -38,15 +38,9 @@ namespace BraveTo.SunBurn.Engine.Core
         Matrix Projection { get; }
     }
 
-    public enum HullType
-    {
-        LineSegment,
-        Triangle,
-    }
-
     public abstract class BasePrimitiveRenderHelper
     {
-        protected abstract HullType PrimitiveType { get; }
+        protected abstract Microsoft.Xna.Framework.Graphics.PrimitiveType PrimitiveType { get; }
     }
 
     public enum ObjectFilter

@@ -19,12 +19,12 @@ namespace BraveTo.SunBurn.Engine.Core
         /// <summary>
         /// Gets the type of primitive rendered by this helper instance.
         /// </summary>
-        protected override HullType PrimitiveType
+        protected override PrimitiveType PrimitiveType
         {
-            // This override is the only member the class adds, so the hull type returned here is
-            // all that sets line output apart from other primitive helpers. Returning another type
-            // changes how the lines passed in are treated.
-            get { return HullType.LineSegment; }
+            // This override is the only member the class adds, so the primitive type returned here
+            // is all that sets line output apart from other primitive helpers. Returning another
+            // type changes how the lines passed in are treated.
+            get { return PrimitiveType.LineList; }
         }
     }
 }

@@ -20,12 +20,12 @@ namespace BraveTo.SunBurn.Engine.Core
         /// <summary>
         /// Gets the type of primitive rendered by this helper instance.
         /// </summary>
-        protected override HullType PrimitiveType
+        protected override PrimitiveType PrimitiveType
         {
-            // This override is the only member the class adds, so the hull type returned here is
-            // all that sets triangle output apart from the line helper. Returning another type
+            // This override is the only member the class adds, so the primitive type returned here
+            // is all that sets triangle output apart from the line helper. Returning another type
             // changes how the triangles passed in are treated.
-            get { return HullType.Triangle; }
+            get { return PrimitiveType.TriangleList; }
         }
     }
 }
